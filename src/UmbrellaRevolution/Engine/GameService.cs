@@ -32,11 +32,13 @@ namespace Calnevan.UmbrellaRevolution.Engine
             GenerateMonsterAppearTime();
             GenerateSpecialGuestAppearTime();
 
-            // Clears any coroutines left over before the two loops start, so each loop runs
+            // Clears any coroutines left over before the loops start, so each loop runs
             // exactly once.
             StopAllCoroutines();
             StartCoroutine(UpdatePersonCount());
             StartCoroutine(MonsterControllingLogic());
+            StartCoroutine(SpecialGuestControllingLogic());
+            StartCoroutine(GameSavingCoroutine());
 
             if (Configuration.IsFirstTime)
             {
@@ -434,6 +436,8 @@ namespace Calnevan.UmbrellaRevolution.Engine
                 StopAllCoroutines();
                 StartCoroutine(UpdatePersonCount());
                 StartCoroutine(MonsterControllingLogic());
+                StartCoroutine(SpecialGuestControllingLogic());
+                StartCoroutine(GameSavingCoroutine());
             }
         }
     }

@@ -27,7 +27,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
             GenerateNewAnimation(0, 1f, 2f);
         }
 
-        public override void GenerateNewAnimation(float alphaFrom, float alphaTo, float alphaDuration)
+        public override void GenerateNewAnimation(float alphaFrom = -1, float alphaTo = -1, float alphaDuration = -1)
         {
             float newX = UnityEngine.Random.Range(-600f + GetSize() * 0.5f, 600f - GetSize() * 0.5f);
             float newY = UnityEngine.Random.Range(-1f * 230f, 280f - GetSize());

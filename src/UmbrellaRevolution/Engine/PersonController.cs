@@ -172,7 +172,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
             return result;
         }
 
-        public virtual void GenerateNewAnimation(float alphaFrom, float alphaTo, float alphaDuration)
+        public virtual void GenerateNewAnimation(float alphaFrom = -1, float alphaTo = -1, float alphaDuration = -1)
         {
             float newX = 0;
             float newY = 0;
@@ -237,7 +237,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
             SetAnimationParameters(newX, newY, -1, -1, alphaFrom, alphaTo, alphaDuration);
         }
 
-        public void GenerateLeavingAnimation(float alphaFrom, float alphaTo, float alphaDuration)
+        public void GenerateLeavingAnimation(float alphaFrom = -1, float alphaTo = -1, float alphaDuration = -1)
         {
             if (m_LeavingDestination == LeavingDestination.UNKNOWN)
             {

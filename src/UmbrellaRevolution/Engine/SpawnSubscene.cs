@@ -4,7 +4,6 @@ using UnityEngine;
 using Calnevan.Events;
 using Calnevan.Ui;
 using Calnevan.UmbrellaRevolution.Data;
-using Calnevan.UmbrellaRevolution.DataAccess;
 using Calnevan.UmbrellaRevolution.Events;
 using Calnevan.UmbrellaRevolution.UI;
 using System;

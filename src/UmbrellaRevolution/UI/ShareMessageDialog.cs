@@ -57,6 +57,7 @@ namespace Calnevan.UmbrellaRevolution.UI
 					{ "description", Localization.Get ("SHARE_MESSAGE_DESCRIPTION") }
 				};
 				FacebookCombo.showFacebookShareDialog (messageParameters);
+				EventHub.DispatchEvent (this, "GAME_SHARED", EventArgs.Empty);
 				
 			});
 

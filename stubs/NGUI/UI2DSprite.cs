@@ -1,0 +1,13 @@
+// Stand-in for NGUI's UI2DSprite (NGUI can't be had here): a widget showing a Unity Sprite.
+using UnityEngine;
+
+public class UI2DSprite : UIWidget
+{
+    [SerializeField] Sprite m_Sprite;
+
+    public Sprite sprite2D
+    {
+        get { return m_Sprite; }
+        set { m_Sprite = value; }
+    }
+}

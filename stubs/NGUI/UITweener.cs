@@ -1,0 +1,114 @@
+// Stand-in for NGUI's UITweener (NGUI can't be had here): base of the tweens, run over simulated time in Update.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Moves a factor from 0 to 1 (or back) over duration seconds after delay, sampling the subclass's value;
+/// at the end it disables itself, then runs onFinished.
+/// </summary>
+public abstract class UITweener : MonoBehaviour
+{
+    public float duration = 1f;
+    public float delay;
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
+
+    float m_Factor;
+    int m_Direction = 1;
+    bool m_Started;
+    float m_DelayLeft;
+
+    /// <summary>Progress 0..1; setting it samples the value there.</summary>
+    public float tweenFactor
+    {
+        get { return m_Factor; }
+        set
+        {
+            m_Factor = Math.Clamp(value, 0f, 1f);
+            Sample(m_Factor);
+        }
+    }
+
+    /// <summary>Sets the value for factor f (0 = from, 1 = to).</summary>
+    protected abstract void Sample(float f);
+
+    void Update()
+    {
+        float dt = Time.deltaTime;
+        if (!m_Started)
+        {
+            m_Started = true;
+            m_DelayLeft = delay;
+        }
+        if (m_DelayLeft > 0f)
+        {
+            m_DelayLeft -= dt;
+            if (m_DelayLeft > 0f)
+            {
+                return;
+            }
+            dt = -m_DelayLeft;
+            m_DelayLeft = 0f;
+        }
+        float step = duration > 0f ? dt / duration : 1f;
+        m_Factor = Math.Clamp(m_Factor + step * m_Direction, 0f, 1f);
+        Sample(m_Factor);
+        if ((m_Direction > 0 && m_Factor >= 1f) || (m_Direction < 0 && m_Factor <= 0f))
+        {
+            enabled = false;
+            EventDelegate.Execute(onFinished);
+        }
+    }
+
+    /// <summary>Back to the start of the current direction (value sampled there); the delay applies again.</summary>
+    public void ResetToBeginning()
+    {
+        m_Started = false;
+        m_Factor = m_Direction > 0 ? 0f : 1f;
+        Sample(m_Factor);
+    }
+
+    public void PlayForward()
+    {
+        Play(true);
+    }
+
+    public void PlayReverse()
+    {
+        Play(false);
+    }
+
+    /// <summary>Runs from the current factor towards 1 (forward) or 0.</summary>
+    public void Play(bool forward)
+    {
+        m_Direction = forward ? 1 : -1;
+        enabled = true;
+    }
+
+    /// <summary>onFinished becomes just this delegate.</summary>
+    public void SetOnFinished(EventDelegate del)
+    {
+        EventDelegate.Set(onFinished, del);
+    }
+
+    public void SetOnFinished(EventDelegate.Callback callback)
+    {
+        EventDelegate.Set(onFinished, callback);
+    }
+
+    /// <summary>The T on go (added if missing), restarted forward over duration and enabled; the caller sets from/to.</summary>
+    protected static T Begin<T>(GameObject go, float duration) where T : UITweener
+    {
+        T tween = go.GetComponent<T>();
+        if (tween == null)
+        {
+            tween = go.AddComponent<T>();
+        }
+        tween.duration = duration;
+        tween.m_Started = false;
+        tween.m_Factor = 0f;
+        tween.m_Direction = 1;
+        tween.enabled = true;
+        return tween;
+    }
+}
