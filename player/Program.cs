@@ -16,6 +16,11 @@ namespace Calnevan.UmbrellaRevolution.Player
         /// </summary>
         private static List<GameObject> s_Targets = new List<GameObject>();
 
+        /// <summary>
+        /// The other sprites on the screen (people, guests), counted by name.
+        /// </summary>
+        private static SortedDictionary<string, int> s_Figures = new SortedDictionary<string, int>();
+
         public static int Main(string[] args)
         {
             string dataPath = "player-data";
@@ -110,6 +115,7 @@ namespace Calnevan.UmbrellaRevolution.Player
         private static void Show()
         {
             s_Targets.Clear();
+            s_Figures.Clear();
             bool music = false;
             Console.WriteLine("---- screen ----");
             foreach (GameObject root in Host.SceneRoots)
@@ -119,6 +125,12 @@ namespace Calnevan.UmbrellaRevolution.Player
                     Show(root.transform, ref music);
                 }
             }
+            List<string> figures = new List<string>();
+            foreach (KeyValuePair<string, int> figure in s_Figures)
+            {
+                figures.Add(figure.Value > 1 ? figure.Key + " x" + figure.Value : figure.Key);
+            }
+            Console.WriteLine("figures: " + (figures.Count > 0 ? string.Join(", ", figures) : "none"));
             Console.WriteLine("sounds: " + (Host.SoundsPlayed.Count > 0 ? string.Join(", ", Host.SoundsPlayed) : "none"));
             Console.WriteLine("music: " + (music ? "playing" : "off"));
             Host.SoundsPlayed.Clear();
@@ -153,6 +165,12 @@ namespace Calnevan.UmbrellaRevolution.Player
             {
                 s_Targets.Add(go);
                 Console.WriteLine("[" + s_Targets.Count + "] " + go.name + Sprites(node) + (button != null && !button.isEnabled ? " (disabled)" : ""));
+            }
+            else if (go.GetComponent<SpriteRenderer>() != null)
+            {
+                int count;
+                s_Figures.TryGetValue(go.name, out count);
+                s_Figures[go.name] = count + 1;
             }
             AudioSource source = go.GetComponent<AudioSource>();
             if (source != null && source.isPlaying && source.loop)
