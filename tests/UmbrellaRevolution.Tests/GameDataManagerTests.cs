@@ -151,7 +151,8 @@ namespace Calnevan.UmbrellaRevolution.Tests
             double clicks = GameDataManager.NumberOfClicks;
             UnityEngine.PlayerPrefs.Save();
 
-            ResetGameData();
+            NewProcess();
+            GameDataManager.LoadGame();
             UnityEngine.Host.DataPath = UnityEngine.Host.DataPath;
             GameDataManager.LoadGame();
 

@@ -20,13 +20,13 @@ namespace Calnevan.UmbrellaRevolution.Tests
         protected GameTest()
         {
             Host.DataPath = Path.Combine(Path.GetTempPath(), "umbrella-tests", Guid.NewGuid().ToString("N"));
-            Host.Reset();
             LanguageManager.SetGameLanguage();
             if (DefinitionManager.NumberOfFactories == 0)
             {
                 DefinitionManager.LoadDefinitions();
             }
-            ResetGameData();
+            NewProcess();
+            GameDataManager.LoadGame();
             Configuration.IsFirstTime = true;
         }
 
@@ -36,11 +36,12 @@ namespace Calnevan.UmbrellaRevolution.Tests
         }
 
         /// <summary>
-        /// GameDataManager's static state as a new process has it: emptied, then loaded from the
-        /// PlayerPrefs of the test's folder.
+        /// What a new run of the program has before GameManager loads the save: an empty scene and
+        /// GameDataManager's static state emptied. The definitions stay loaded.
         /// </summary>
-        protected static void ResetGameData()
+        protected static void NewProcess()
         {
+            Host.Reset();
             foreach (FieldInfo field in typeof(GameDataManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
             {
                 if (!field.IsLiteral && !field.IsInitOnly)
@@ -48,7 +49,6 @@ namespace Calnevan.UmbrellaRevolution.Tests
                     field.SetValue(null, Activator.CreateInstance(field.FieldType));
                 }
             }
-            GameDataManager.LoadGame();
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace Calnevan.UmbrellaRevolution.Tests
         protected static void StartReturningPlayer(double supporters)
         {
             SaveReturningPlayer(supporters);
-            ResetGameData();
+            NewProcess();
             StartGame();
         }
 

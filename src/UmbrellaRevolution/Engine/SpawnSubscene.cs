@@ -504,6 +504,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                         // The reward is a percentage of PersonCount, and it is never less than 1.
                         double rewardAmount = GameDataManager.PersonCount * (DefinitionManager.GetMonsterRewardRatio(GameDataManager.MonsterID) / 100f);
                         rewardAmount = rewardAmount < 1 ? 1 : rewardAmount;
+                        GameDataManager.IncrementPersonCount(rewardAmount);
                         // The reward is computed before KillMonsterByHand, so it uses the monster
                         // ID that is still set.
                         GameDataManager.KillMonsterByHand();
