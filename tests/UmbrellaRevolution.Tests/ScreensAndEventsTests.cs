@@ -78,7 +78,7 @@ namespace Calnevan.UmbrellaRevolution.Tests
         }
 
         [Fact]
-        public void Job11_MonsterAppearsTakesItsShareAndATouchKillsIt()
+        public void MonsterAppearsTakesItsShareAndATouchKillsIt()
         {
             StartWithMonster(100000);
             int id = GameDataManager.MonsterID;
@@ -101,27 +101,13 @@ namespace Calnevan.UmbrellaRevolution.Tests
             Assert.Contains("monster_die", Host.SoundsPlayed);
             double reward = supporters * (DefinitionManager.GetMonsterRewardRatio(id) / 100f);
             Assert.Equal("+" + reward.ToString("#,##0"), Text(SPAWN + "/MonsterRewardLabel"));
+            Assert.True(GameDataManager.PersonCount >= supporters + reward);
 
             Host.Run(3);
             Assert.Null(Monster());
             Assert.False(Find(ICON).activeSelf);
             Assert.Equal(devoured, GameDataManager.PeopleKilledByMonster);
             Assert.InRange(GameDataManager.MonsterAppearingTime, 290f, 900f);
-        }
-
-        /// <summary>
-        /// Fails for now: SpawnSubscene's MONSTER_DIED case (SpawnSubscene.cs:505-510) shows the reward
-        /// but never adds it to the supporters.
-        /// </summary>
-        [Fact]
-        public void TouchingTheMonsterAddsTheRewardItShows()
-        {
-            StartWithMonster(100000);
-            double reward = GameDataManager.PersonCount * (DefinitionManager.GetMonsterRewardRatio(GameDataManager.MonsterID) / 100f);
-            double supporters = GameDataManager.PersonCount;
-            Host.Touch(Monster().gameObject);
-            Assert.True(GameDataManager.PersonCount >= supporters + reward,
-                "reward shown: +" + reward.ToString("#,##0") + ", supporters " + supporters + " -> " + GameDataManager.PersonCount);
         }
 
         [Fact]
@@ -143,7 +129,7 @@ namespace Calnevan.UmbrellaRevolution.Tests
         }
 
         [Fact]
-        public void Job12_SpecialGuestAppearsOnTheSpawnScreenAndLeavesAfterFourMinutes()
+        public void SpecialGuestAppearsOnTheSpawnScreenAndLeavesAfterFourMinutes()
         {
             StartReturningPlayer(1000);
             GameDataManager.SpecialGuestAppearingTime = 1;
@@ -178,7 +164,7 @@ namespace Calnevan.UmbrellaRevolution.Tests
         }
 
         [Fact]
-        public void Job13_InfoScreenShowsTheStatisticsAndTheStageObjective()
+        public void InfoScreenShowsTheStatisticsAndTheStageObjective()
         {
             StartReturningPlayer(1000);
             for (int i = 0; i < 3; i++)
@@ -217,7 +203,7 @@ namespace Calnevan.UmbrellaRevolution.Tests
         }
 
         [Fact]
-        public void Job14_TimelineHasOneEntryPerStageAndUnlocksThemAsStagesAdvance()
+        public void TimelineHasOneEntryPerStageAndUnlocksThemAsStagesAdvance()
         {
             StartReturningPlayer(1000);
             Click(BUTTONS + "TimelineSubsceneButton");
@@ -244,7 +230,7 @@ namespace Calnevan.UmbrellaRevolution.Tests
         }
 
         [Fact]
-        public void Job15_SettingsSwitchMusicAndSoundEffectsAndOpenHelp()
+        public void SettingsSwitchMusicAndSoundEffectsAndOpenHelp()
         {
             StartReturningPlayer(1000);
             AudioSource music = Find(TOP + "/BGM").GetComponent<AudioSource>();
@@ -294,7 +280,7 @@ namespace Calnevan.UmbrellaRevolution.Tests
         }
 
         [Fact]
-        public void Job16_SharingSignsInPostsClosesAndDoublesTheRate()
+        public void SharingSignsInPostsClosesAndDoublesTheRate()
         {
             StartReturningPlayer(1000);
             double rate = GameDataManager.AutoFactoryProductionRate;
@@ -332,7 +318,7 @@ namespace Calnevan.UmbrellaRevolution.Tests
         }
 
         [Fact]
-        public void Job19_DialogsWaitTheirTurnAndTheMessageListShowsOneRowPerEntry()
+        public void DialogsWaitTheirTurnAndTheMessageListShowsOneRowPerEntry()
         {
             StartReturningPlayer(1000);
             Click(BUTTONS + "SettingSubsceneButton");
