@@ -34,10 +34,6 @@ public class EventDelegate
         mMethodName = methodName;
     }
 
-    public MonoBehaviour target { get { return mTarget; } }
-
-    public string methodName { get { return mMethodName; } }
-
     /// <summary>Runs the callback, or the named parameterless method on the target (any access).</summary>
     public void Execute()
     {
@@ -76,21 +72,6 @@ public class EventDelegate
     {
         list.Clear();
         list.Add(del);
-    }
-
-    public static void Set(List<EventDelegate> list, Callback callback)
-    {
-        Set(list, new EventDelegate(callback));
-    }
-
-    /// <summary>Adds the callback unless an equal delegate is already there.</summary>
-    public static void Add(List<EventDelegate> list, Callback callback)
-    {
-        EventDelegate del = new EventDelegate(callback);
-        if (!list.Contains(del))
-        {
-            list.Add(del);
-        }
     }
 
     /// <summary>Equal when the callbacks are equal, or target and method name are the same.</summary>

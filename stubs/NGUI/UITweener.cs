@@ -18,17 +18,6 @@ public abstract class UITweener : MonoBehaviour
     bool m_Started;
     float m_DelayLeft;
 
-    /// <summary>Progress 0..1; setting it samples the value there.</summary>
-    public float tweenFactor
-    {
-        get { return m_Factor; }
-        set
-        {
-            m_Factor = Math.Clamp(value, 0f, 1f);
-            Sample(m_Factor);
-        }
-    }
-
     /// <summary>Sets the value for factor f (0 = from, 1 = to).</summary>
     protected abstract void Sample(float f);
 
@@ -73,11 +62,6 @@ public abstract class UITweener : MonoBehaviour
         Play(true);
     }
 
-    public void PlayReverse()
-    {
-        Play(false);
-    }
-
     /// <summary>Runs from the current factor towards 1 (forward) or 0.</summary>
     public void Play(bool forward)
     {
@@ -89,11 +73,6 @@ public abstract class UITweener : MonoBehaviour
     public void SetOnFinished(EventDelegate del)
     {
         EventDelegate.Set(onFinished, del);
-    }
-
-    public void SetOnFinished(EventDelegate.Callback callback)
-    {
-        EventDelegate.Set(onFinished, callback);
     }
 
     /// <summary>The T on go (added if missing), restarted forward over duration and enabled; the caller sets from/to.</summary>

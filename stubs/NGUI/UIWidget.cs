@@ -21,7 +21,6 @@ public class UIWidget : MonoBehaviour
     [SerializeField] Color m_Color = Color.white;
     [SerializeField] int m_Width = 100;
     [SerializeField] int m_Height = 100;
-    [SerializeField] Pivot m_Pivot = Pivot.Center;
 
     public Color color
     {
@@ -46,12 +45,6 @@ public class UIWidget : MonoBehaviour
     {
         get { return m_Height; }
         set { m_Height = value; }
-    }
-
-    public Pivot pivot
-    {
-        get { return m_Pivot; }
-        set { m_Pivot = value; }
     }
 
     /// <summary>Snaps the position to whole pixels (blank art here carries no source size to take).</summary>

@@ -22,16 +22,5 @@ namespace UnityEngine
             object value;
             return m_Parameters.TryGetValue(name, out value) ? (int)value : 0;
         }
-
-        public void SetFloat(string name, float value)
-        {
-            m_Parameters[name] = value;
-        }
-
-        /// <summary>A trigger is a bool parameter set to true.</summary>
-        public void SetTrigger(string name)
-        {
-            m_Parameters[name] = true;
-        }
     }
 }

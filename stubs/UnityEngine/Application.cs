@@ -33,10 +33,5 @@ namespace UnityEngine
                 return Enum.TryParse(name, out language) ? language : SystemLanguage.Unknown;
             }
         }
-
-        public static string persistentDataPath
-        {
-            get { return Host.DataPath; }
-        }
     }
 }

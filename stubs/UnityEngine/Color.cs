@@ -1,6 +1,4 @@
 // Stand-in for Unity's Color (UnityEngine can't be had here).
-using System.Globalization;
-
 namespace UnityEngine
 {
     /// <summary>An RGBA colour with 0..1 components.</summary>
@@ -31,11 +29,6 @@ namespace UnityEngine
         public static Color black
         {
             get { return new Color(0f, 0f, 0f, 1f); }
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
         }
     }
 }

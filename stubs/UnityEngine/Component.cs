@@ -1,6 +1,4 @@
 // Stand-in for Unity's Component and Behaviour (UnityEngine can't be had here).
-using System;
-
 namespace UnityEngine
 {
     /// <summary>Something attached to a GameObject.</summary>
@@ -34,26 +32,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return m_GameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return m_GameObject.GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return m_GameObject.GetComponentInChildren<T>();
         }
     }
 

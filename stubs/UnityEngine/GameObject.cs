@@ -123,11 +123,6 @@ namespace UnityEngine
             return c;
         }
 
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
-        }
-
         /// <summary>This object's and its descendants' T components, depth first; inactive ones only if asked.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {

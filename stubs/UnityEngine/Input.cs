@@ -12,8 +12,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; internal set; }
-
         public Vector2 position { get; internal set; }
 
         public TouchPhase phase { get; internal set; }
@@ -39,7 +37,7 @@ namespace UnityEngine
         /// <summary>One Began touch at a screen point for the next frame.</summary>
         internal static void Press(Vector3 point)
         {
-            s_Touches = new[] { new Touch { fingerId = 0, position = point, phase = TouchPhase.Began } };
+            s_Touches = new[] { new Touch { position = point, phase = TouchPhase.Began } };
             mousePosition = new Vector3(point.x, point.y, 0f);
         }
 

@@ -23,11 +23,6 @@ namespace UnityEngine
         }
 
         /// <summary>A live copy in the scene of a GameObject (or of a component's GameObject), named "Name(Clone)".</summary>
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Cloner.Instantiate(original);
@@ -52,11 +47,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b)
         {
             return !(a == b);
-        }
-
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
         }
 
         public override bool Equals(object other)

@@ -18,7 +18,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
     }
 
@@ -68,7 +67,6 @@ namespace UnityEngine
                             found = true;
                             hitInfo.collider = box;
                             hitInfo.distance = distance;
-                            hitInfo.point = new Vector3(ray.origin.x, ray.origin.y, ray.origin.z + distance);
                         }
                     }
                 }

@@ -46,18 +46,6 @@ namespace UnityEngine
             Data.Int[key] = value;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            float value;
-            return Data.Float.TryGetValue(key, out value) ? value : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            DeleteKey(key);
-            Data.Float[key] = value;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             string value;
@@ -70,21 +58,11 @@ namespace UnityEngine
             Data.String[key] = value;
         }
 
-        public static bool HasKey(string key)
-        {
-            return Data.Int.ContainsKey(key) || Data.Float.ContainsKey(key) || Data.String.ContainsKey(key);
-        }
-
         public static void DeleteKey(string key)
         {
             Data.Int.Remove(key);
             Data.Float.Remove(key);
             Data.String.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            s_Store = new Store();
         }
 
         /// <summary>Writes the file (creating the data folder).</summary>

@@ -5,6 +5,5 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool enabled = true;
     }
 }

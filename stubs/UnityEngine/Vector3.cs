@@ -1,6 +1,5 @@
 // Stand-in for Unity's Vector3 (UnityEngine can't be had here).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -53,11 +52,6 @@ namespace UnityEngine
             return a + (b - a) * t;
         }
 
-        public static float Distance(Vector3 a, Vector3 b)
-        {
-            return (a - b).magnitude;
-        }
-
         /// <summary>Component-wise product.</summary>
         public static Vector3 Scale(Vector3 a, Vector3 b)
         {
@@ -79,19 +73,9 @@ namespace UnityEngine
             return new Vector3(a.x * d, a.y * d, a.z * d);
         }
 
-        public static Vector3 operator *(float d, Vector3 a)
-        {
-            return a * d;
-        }
-
         public static Vector3 operator /(Vector3 a, float d)
         {
             return new Vector3(a.x / d, a.y / d, a.z / d);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
         }
     }
 }
