@@ -1,4 +1,4 @@
-// Stand-in for NGUI's TweenAlpha (NGUI can't be had here): tweens a widget's alpha, else a SpriteRenderer's.
+// Stand-in for NGUI's TweenAlpha (NGUI can't be had here): tweens a widget's alpha.
 using UnityEngine;
 
 public class TweenAlpha : UITweener
@@ -6,34 +6,11 @@ public class TweenAlpha : UITweener
     public float from = 1f;
     public float to = 1f;
 
-    /// <summary>Alpha of the UIWidget on this object, else of its SpriteRenderer.</summary>
+    /// <summary>Alpha of the UIWidget on this object.</summary>
     public float value
     {
-        get
-        {
-            UIWidget widget = GetComponent<UIWidget>();
-            if (widget != null)
-            {
-                return widget.alpha;
-            }
-            SpriteRenderer sr = GetComponent<SpriteRenderer>();
-            return sr != null ? sr.color.a : 1f;
-        }
-        set
-        {
-            UIWidget widget = GetComponent<UIWidget>();
-            if (widget != null)
-            {
-                widget.alpha = value;
-                return;
-            }
-            SpriteRenderer sr = GetComponent<SpriteRenderer>();
-            if (sr != null)
-            {
-                Color c = sr.color;
-                sr.color = new Color(c.r, c.g, c.b, value);
-            }
-        }
+        get { return GetComponent<UIWidget>().alpha; }
+        set { GetComponent<UIWidget>().alpha = value; }
     }
 
     protected override void Sample(float f)

@@ -7,7 +7,6 @@ public class UI2DSprite : UIWidget
 
     public Sprite sprite2D
     {
-        get { return m_Sprite; }
         set { m_Sprite = value; }
     }
 }

@@ -14,21 +14,10 @@ public class UIGrid : MonoBehaviour
     public float cellHeight = 200f;
     /// <summary>Cells per row (or column when vertical); 0 = no limit.</summary>
     public int maxPerLine;
-    /// <summary>Set to have the grid reposition on its next Update.</summary>
-    public bool repositionNow;
 
     void Start()
     {
         Reposition();
-    }
-
-    void Update()
-    {
-        if (repositionNow)
-        {
-            repositionNow = false;
-            Reposition();
-        }
     }
 
     /// <summary>Moves trans under this grid, as its last child unless it is one already; Reposition lays it out.</summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Moves a factor from 0 to 1 (or back) over duration seconds after delay, sampling the subclass's value;
+/// Moves a factor from 0 to 1 over duration seconds after delay, sampling the subclass's value;
 /// at the end it disables itself, then runs onFinished.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
@@ -14,7 +14,6 @@ public abstract class UITweener : MonoBehaviour
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     float m_Factor;
-    int m_Direction = 1;
     bool m_Started;
     float m_DelayLeft;
 
@@ -40,20 +39,20 @@ public abstract class UITweener : MonoBehaviour
             m_DelayLeft = 0f;
         }
         float step = duration > 0f ? dt / duration : 1f;
-        m_Factor = Math.Clamp(m_Factor + step * m_Direction, 0f, 1f);
+        m_Factor = Math.Min(m_Factor + step, 1f);
         Sample(m_Factor);
-        if ((m_Direction > 0 && m_Factor >= 1f) || (m_Direction < 0 && m_Factor <= 0f))
+        if (m_Factor >= 1f)
         {
             enabled = false;
             EventDelegate.Execute(onFinished);
         }
     }
 
-    /// <summary>Back to the start of the current direction (value sampled there); the delay applies again.</summary>
+    /// <summary>Back to the start (value sampled there); the delay applies again.</summary>
     public void ResetToBeginning()
     {
         m_Started = false;
-        m_Factor = m_Direction > 0 ? 0f : 1f;
+        m_Factor = 0f;
         Sample(m_Factor);
     }
 
@@ -62,10 +61,9 @@ public abstract class UITweener : MonoBehaviour
         Play(true);
     }
 
-    /// <summary>Runs from the current factor towards 1 (forward) or 0.</summary>
+    /// <summary>Runs from the current factor towards 1; the game only plays forward.</summary>
     public void Play(bool forward)
     {
-        m_Direction = forward ? 1 : -1;
         enabled = true;
     }
 
@@ -86,7 +84,6 @@ public abstract class UITweener : MonoBehaviour
         tween.duration = duration;
         tween.m_Started = false;
         tween.m_Factor = 0f;
-        tween.m_Direction = 1;
         tween.enabled = true;
         return tween;
     }

@@ -24,7 +24,6 @@ public class UIWidget : MonoBehaviour
 
     public Color color
     {
-        get { return m_Color; }
         set { m_Color = value; }
     }
 

@@ -11,17 +11,10 @@ public class Facebook
         get { return s_Instance; }
     }
 
-    /// <summary>Answers at once: no error and the session's extra permissions (none are asked for here); an error without a session.</summary>
+    /// <summary>Answers at once: no error and the session's extra permissions (none are asked for here).</summary>
     public void getSessionPermissionsOnServer(Action<string, List<string>> completionHandler)
     {
         Console.WriteLine("[facebook] permissions");
-        if (FacebookCombo.isSessionValid())
-        {
-            completionHandler(null, new List<string>());
-        }
-        else
-        {
-            completionHandler("no session", null);
-        }
+        completionHandler(null, new List<string>());
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
         bool m_Playing;
 
@@ -21,7 +20,7 @@ namespace UnityEngine
             if (CanPlay)
             {
                 m_Playing = clip != null;
-                Record(clip, volume);
+                Record(clip, 1f);
             }
         }
 
@@ -39,7 +38,7 @@ namespace UnityEngine
         {
             if (CanPlay)
             {
-                Record(clip, volume * volumeScale);
+                Record(clip, volumeScale);
             }
         }
 

@@ -23,7 +23,7 @@ namespace UnityEngine
         /// <summary>A ray from (x, y, -1000) going +z.</summary>
         public Ray ScreenPointToRay(Vector3 position)
         {
-            return new Ray(new Vector3(position.x, position.y, -1000f), new Vector3(0f, 0f, 1f));
+            return new Ray(new Vector3(position.x, position.y, -1000f));
         }
     }
 }

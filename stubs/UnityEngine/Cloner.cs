@@ -17,15 +17,7 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original)
         {
-            GameObject source = original as GameObject;
-            if (source == null && original is Component)
-            {
-                source = ((Component)original).gameObject;
-            }
-            if (source == null)
-            {
-                throw new ArgumentException("Instantiate: only a GameObject or a component can be copied here.");
-            }
+            GameObject source = (GameObject)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             List<Component> copied = new List<Component>();
             GameObject clone = CloneTree(source, map, copied);
@@ -40,7 +32,7 @@ namespace UnityEngine
             }
             Scene.AddTree(clone);
             Scene.Activate(clone);
-            return original is GameObject ? clone : map[original];
+            return clone;
         }
 
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map, List<Component> copied)
@@ -78,7 +70,7 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>Types Unity would serialize: values, strings, engine objects, arrays/lists of them, [Serializable] classes.</summary>
+        /// <summary>Types Unity would serialize: values, strings, engine objects, lists of them, [Serializable] classes.</summary>
         internal static bool IsCopyable(Type t)
         {
             bool result;
@@ -90,10 +82,6 @@ namespace UnityEngine
             if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
             {
                 result = true;
-            }
-            else if (t.IsArray)
-            {
-                result = t.GetArrayRank() == 1 && IsCopyable(t.GetElementType());
             }
             else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
@@ -123,15 +111,6 @@ namespace UnityEngine
             if (t.IsValueType || value is string)
             {
                 return value;
-            }
-            if (value is Array array)
-            {
-                Array copy = Array.CreateInstance(t.GetElementType(), array.Length);
-                for (int i = 0; i < array.Length; i++)
-                {
-                    copy.SetValue(Copy(array.GetValue(i), map), i);
-                }
-                return copy;
             }
             if (value is IList list)
             {

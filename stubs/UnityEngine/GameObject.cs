@@ -12,6 +12,7 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         /// <summary>False for templates loaded by Resources: they never get callbacks and are never found.</summary>
         internal bool m_InScene;
+        internal bool m_Dying;
         readonly Transform m_Transform;
 
         /// <summary>A new active root object in the scene.</summary>

@@ -34,20 +34,19 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>A running coroutine: a stack of iterators (nested IEnumerator yields run as sub-routines).</summary>
+    /// <summary>A running coroutine: its iterator and when it resumes.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        internal readonly IEnumerator m_Routine;
         internal bool m_Done;
         internal int m_ResumeFrame;
         internal double m_ResumeTime;
-        internal Coroutine m_WaitFor;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Stack.Push(routine);
+            m_Routine = routine;
         }
     }
 

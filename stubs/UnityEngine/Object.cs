@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Object
     {
         internal bool m_Destroyed;
-        internal bool m_Dying;
         string m_Name;
 
         public virtual string name
@@ -22,7 +21,7 @@ namespace UnityEngine
             Scene.Destroy(obj);
         }
 
-        /// <summary>A live copy in the scene of a GameObject (or of a component's GameObject), named "Name(Clone)".</summary>
+        /// <summary>A live copy in the scene of a GameObject, named "Name(Clone)".</summary>
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Cloner.Instantiate(original);

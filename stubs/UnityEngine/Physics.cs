@@ -3,15 +3,14 @@ using System;
 
 namespace UnityEngine
 {
+    /// <summary>A ray from origin along +z, the only direction Camera.ScreenPointToRay makes here.</summary>
     public struct Ray
     {
         public Vector3 origin;
-        public Vector3 direction;
 
-        public Ray(Vector3 origin, Vector3 direction)
+        public Ray(Vector3 origin)
         {
             this.origin = origin;
-            this.direction = direction;
         }
     }
 
@@ -23,20 +22,18 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
     }
 
-    /// <summary>A box of size (scaled by the object's lossy scale) around transform.position + center.</summary>
+    /// <summary>A box of size (scaled by the object's lossy scale) around transform.position.</summary>
     public class BoxCollider : Collider
     {
         public Vector3 size = Vector3.one;
-        public Vector3 center;
     }
 
     public static class Physics
     {
         /// <summary>
-        /// The nearest enabled BoxCollider of an active scene object whose box contains the ray's (x, y); the ray is
+        /// The nearest BoxCollider of an active scene object whose box contains the ray's (x, y); the ray is
         /// taken to run along +z, as Camera.ScreenPointToRay makes it.
         /// </summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
@@ -52,12 +49,12 @@ namespace UnityEngine
                 foreach (Component c in go.m_Components)
                 {
                     BoxCollider box = c as BoxCollider;
-                    if (box == null || !box.enabled)
+                    if (box == null)
                     {
                         continue;
                     }
                     Vector3 scale = go.transform.lossyScale;
-                    Vector3 center = go.transform.position + Vector3.Scale(box.center, scale);
+                    Vector3 center = go.transform.position;
                     Vector3 half = Vector3.Scale(box.size, scale) / 2f;
                     if (Math.Abs(ray.origin.x - center.x) <= Math.Abs(half.x) && Math.Abs(ray.origin.y - center.y) <= Math.Abs(half.y))
                     {

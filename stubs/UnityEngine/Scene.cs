@@ -130,8 +130,7 @@ namespace UnityEngine
         internal static void Refresh(MonoBehaviour mb)
         {
             GameObject go = mb.m_GameObject;
-            bool live = mb.m_Awoken && mb.m_Enabled && !mb.m_Dying && !mb.m_Destroyed && go.m_InScene && !go.m_Dying
-                && go.activeInHierarchy;
+            bool live = mb.m_Awoken && mb.m_Enabled && !mb.m_Destroyed && go.m_InScene && !go.m_Dying && go.activeInHierarchy;
             if (live == mb.m_Live)
             {
                 return;
@@ -159,7 +158,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            if (!owner.m_GameObject.m_InScene || !owner.m_GameObject.activeInHierarchy || owner.m_Dying || owner.m_Destroyed)
+            if (!owner.m_GameObject.m_InScene || !owner.m_GameObject.activeInHierarchy || owner.m_Destroyed)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
@@ -189,52 +188,33 @@ namespace UnityEngine
         /// <summary>Runs the coroutine up to its next yield and notes when it resumes.</summary>
         static void Advance(Coroutine co)
         {
-            while (!co.m_Done)
+            bool more;
+            try
             {
-                IEnumerator top = co.m_Stack.Peek();
-                bool more;
-                try
-                {
-                    more = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    Finish(co);
-                    return;
-                }
-                if (co.m_Done)
-                {
-                    return;
-                }
-                if (!more)
-                {
-                    co.m_Stack.Pop();
-                    if (co.m_Stack.Count == 0)
-                    {
-                        Finish(co);
-                        return;
-                    }
-                    continue;
-                }
-                object yielded = top.Current;
-                if (yielded is IEnumerator nested)
-                {
-                    co.m_Stack.Push(nested);
-                    continue;
-                }
-                co.m_ResumeFrame = s_Frame + 1;
-                co.m_ResumeTime = yielded is WaitForSeconds wait ? CurrentTime + wait.m_Seconds : -1;
-                co.m_WaitFor = yielded as Coroutine;
+                more = co.m_Routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                Finish(co);
                 return;
             }
+            if (co.m_Done)
+            {
+                return;
+            }
+            if (!more)
+            {
+                Finish(co);
+                return;
+            }
+            co.m_ResumeFrame = s_Frame + 1;
+            co.m_ResumeTime = co.m_Routine.Current is WaitForSeconds wait ? CurrentTime + wait.m_Seconds : -1;
         }
 
         static bool Due(Coroutine co)
         {
-            return s_Frame >= co.m_ResumeFrame
-                && (co.m_ResumeTime < 0 || CurrentTime >= co.m_ResumeTime - 1e-6)
-                && (co.m_WaitFor == null || co.m_WaitFor.m_Done);
+            return s_Frame >= co.m_ResumeFrame && (co.m_ResumeTime < 0 || CurrentTime >= co.m_ResumeTime - 1e-6);
         }
 
         internal static void Destroy(Object obj)
@@ -245,14 +225,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys now: OnDisable, coroutines stopped, OnDestroy (if Awake ran), then the object is fake null.</summary>
+        /// <summary>Destroys a GameObject tree now: OnDisable, coroutines stopped, OnDestroy (if Awake ran), then fake null.</summary>
         internal static void DestroyNow(Object obj)
         {
-            if (obj.m_Destroyed)
-            {
-                return;
-            }
-            if (obj is GameObject go)
+            if (!obj.m_Destroyed && obj is GameObject go)
             {
                 List<GameObject> tree = new List<GameObject>();
                 CollectTree(go, tree);
@@ -287,22 +263,6 @@ namespace UnityEngine
                         c.m_Destroyed = true;
                     }
                 }
-            }
-            else if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted; destroy the GameObject instead.");
-            }
-            else if (obj is Component comp)
-            {
-                comp.m_Dying = true;
-                Ending(comp as MonoBehaviour, false);
-                Ending(comp as MonoBehaviour, true);
-                comp.m_GameObject.m_Components.Remove(comp);
-                comp.m_Destroyed = true;
-            }
-            else
-            {
-                obj.m_Destroyed = true;
             }
         }
 
@@ -345,10 +305,7 @@ namespace UnityEngine
                 if (mb.m_Live && !mb.m_Started)
                 {
                     mb.m_Started = true;
-                    if (Call(mb, TypeCache.Get(mb.GetType()).Start, null) is IEnumerator routine)
-                    {
-                        StartCoroutine(mb, routine);
-                    }
+                    Call(mb, TypeCache.Get(mb.GetType()).Start, null);
                 }
             }
             int count = s_Behaviours.Count;

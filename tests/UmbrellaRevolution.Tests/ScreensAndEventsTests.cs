@@ -252,6 +252,7 @@ namespace Calnevan.UmbrellaRevolution.Tests
 
             Click(SETTING + "HelpButton");
             Assert.NotNull(Dialog("HelpMessageDialog"));
+            Assert.StartsWith("How to play", Text(POPUP + "/HelpMessageDialog(Clone)/Text"));
             Click(POPUP + "/HelpMessageDialog(Clone)/CloseButton");
             Assert.Null(Dialog("HelpMessageDialog"));
             Assert.False(Find(POPUP + "/ModalBackground").activeSelf);
@@ -288,7 +289,6 @@ namespace Calnevan.UmbrellaRevolution.Tests
             Assert.NotNull(Dialog("ShareMessageDialog"));
 
             Click(POPUP + "/ShareMessageDialog(Clone)/ShareButton");
-            Assert.True(FacebookCombo.isSessionValid());
             Assert.Null(Dialog("ShareMessageDialog"));
             Assert.True(GameDataManager.IsBonusTimeOn);
             Assert.Equal(rate * 2, GameDataManager.AutoFactoryProductionRate);

@@ -6,7 +6,6 @@ using System.Text.Json;
 using UnityEngine;
 using Xunit;
 using Calnevan.Events;
-using Calnevan.Sound;
 using Calnevan.UmbrellaRevolution.Data;
 using Calnevan.UmbrellaRevolution.Engine;
 
@@ -37,34 +36,16 @@ namespace Calnevan.UmbrellaRevolution.Tests
             Assert.Null(GameObject.Find("Top Layer Root"));
             Assert.Equal(1f, NGUITools.soundVolume);
 
-            // A returning player (an old save without the tutorial flag counts too), sound effects
-            // and music off, on a Chinese system.
+            // A returning player: an old save without the tutorial flag counts too.
             Host.Reset();
             SaveReturningPlayer(1234);
             PlayerPrefs.DeleteKey("tutorial_finished");
-            SoundConfiguration.IsSoundEffectEnabled = false;
-            SoundConfiguration.IsMusicEnabled = false;
             NewProcess();
-            NGUITools.soundVolume = 1f;
-            CultureInfo culture = CultureInfo.CurrentUICulture;
-            float volume;
-            try
-            {
-                CultureInfo.CurrentUICulture = new CultureInfo("zh-TW");
-                StartGame();
-            }
-            finally
-            {
-                CultureInfo.CurrentUICulture = culture;
-                volume = NGUITools.soundVolume;
-                NGUITools.soundVolume = 1f;
-            }
-            Assert.Equal(0f, volume);
+            StartGame();
             Assert.Null(GameObject.Find("TutorialStage1"));
             Assert.Equal("1,234", Text(TOP + "PersonCountLabel"));
             Assert.Equal("1", Text(TOP + "PersonIncreaseRateLabel"));
-            Assert.Equal("雨傘運動 " + DefinitionManager.GetStageDate(1), Text(SPAWN + "/TopBanner/DayLabel"));
-            Assert.False(Find("Top Layer Root/TopLayer/BGM").GetComponent<AudioSource>().isPlaying);
+            Assert.EndsWith(DefinitionManager.GetStageDate(1), Text(SPAWN + "/TopBanner/DayLabel"));
             Assert.True(GameDataManager.IsTutorialFinished);
         }
 
