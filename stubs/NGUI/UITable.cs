@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class UITable : MonoBehaviour
 {
-    /// <summary>Where the stacked content sits relative to the table: Left, Center and Right centre it, others hang below.</summary>
-    public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
+    /// <summary>Where the stacked content sits relative to the table: Top hangs below it, Center centres it.</summary>
+    public UIWidget.Pivot pivot = UIWidget.Pivot.Top;
 
     void Start()
     {
@@ -27,7 +27,7 @@ public class UITable : MonoBehaviour
             child.localPosition = new Vector3(0f, y - h / 2f, child.localPosition.z);
             y -= h;
         }
-        if (pivot != UIWidget.Pivot.Left && pivot != UIWidget.Pivot.Center && pivot != UIWidget.Pivot.Right)
+        if (pivot != UIWidget.Pivot.Center)
         {
             return;
         }
