@@ -39,8 +39,8 @@ namespace Calnevan.Ui
         }
 
         /// <summary>
-        /// Only a HIDDEN modal can show, so a modal still in HIDE ignores Show until something
-        /// returns it to HIDDEN.
+        /// Only a HIDDEN modal can show, so a modal still in HIDE ignores Show until its hide
+        /// effect completes and returns it to HIDDEN.
         /// </summary>
         public virtual void Show()
         {
@@ -74,6 +74,7 @@ namespace Calnevan.Ui
         /// </summary>
         protected virtual void HideEffectCompleteHandler()
         {
+            m_DisplayState = DisplayState.HIDDEN;
             gameObject.SetActive(false);
             DispatchEvent(OnHideEffectCompleted, System.EventArgs.Empty);
         }

@@ -24,5 +24,16 @@ namespace UnityEngine
         {
             return Clamp(value, 0f, 1f);
         }
+
+        public static float Abs(float f)
+        {
+            return Math.Abs(f);
+        }
+
+        /// <summary>1 for zero or more, else -1.</summary>
+        public static float Sign(float f)
+        {
+            return f >= 0f ? 1f : -1f;
+        }
     }
 }

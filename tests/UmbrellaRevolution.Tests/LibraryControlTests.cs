@@ -112,6 +112,10 @@ namespace Calnevan.UmbrellaRevolution.Tests
             Host.Step();
             Assert.Equal("", shown());
             Assert.False(background.activeSelf);
+
+            // A modal dismissed without destroying it can be shown again.
+            queued[0].GetComponent<ModalComponent>().Show();
+            Assert.Equal("A", shown());
         }
     }
 }

@@ -126,6 +126,11 @@ namespace Calnevan.UmbrellaRevolution.Tests
             Assert.NotNull(Monster());
             Host.Run(5);
             Assert.Equal("-" + (GameDataManager.PeopleKilledByMonster - devoured).ToString("#,##0"), Text(SPAWN + "/MonsterDamageLabel"));
+
+            // A crowd of none loses none: the count stops at zero.
+            GameDataManager.DecrementPersonCount(GameDataManager.PersonCount);
+            GameDataManager.ApplyMonsterDamage();
+            Assert.Equal(0, GameDataManager.PersonCount);
         }
 
         [Fact]
@@ -227,6 +232,14 @@ namespace Calnevan.UmbrellaRevolution.Tests
             Assert.True(table.GetChild(1).GetComponent<TimelineEntry>().m_ContentLabel.gameObject.activeSelf);
             Assert.False(table.GetChild(1).GetComponent<TimelineEntry>().m_LockSprite.activeSelf);
             Assert.True(table.GetChild(2).GetComponent<TimelineEntry>().m_LockSprite.activeSelf);
+
+            // A description of one line (here a language with no texts: the key) is the whole title.
+            Localization.language = "None";
+            GameObject timeline = NGUITools.AddChild(Find(SCENES.TrimEnd('/')), Resources.Load<GameObject>("Prefab/Subscene/TimelineSubscene"));
+            Host.Step();
+            table = timeline.transform.Find("Content/ScrollView/Table");
+            Assert.Equal(DefinitionManager.NumberOfStages, table.childCount);
+            Assert.Equal("1 DESCRIPTION_STAGE_1", table.GetChild(0).GetComponent<TimelineEntry>().m_TitleLabel.text);
         }
 
         [Fact]
@@ -283,6 +296,7 @@ namespace Calnevan.UmbrellaRevolution.Tests
         [Fact]
         public void SharingSignsInPostsClosesAndDoublesTheRate()
         {
+            typeof(FacebookCombo).GetField("s_SessionValid", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
             StartReturningPlayer(1000);
             double rate = GameDataManager.AutoFactoryProductionRate;
             Click(SPAWN + "/ShareButton");
@@ -294,6 +308,12 @@ namespace Calnevan.UmbrellaRevolution.Tests
             Assert.Equal(rate * 2, GameDataManager.AutoFactoryProductionRate);
             Assert.Equal((rate * 2).ToString("#,##0"), Text(RATE));
             Assert.True(Find(RATE).GetComponent<TweenScale>().enabled);
+
+            // A later login shares nothing more.
+            Host.Run(121);
+            FacebookCombo.login();
+            Host.Step();
+            Assert.False(GameDataManager.IsBonusTimeOn);
         }
 
         [Fact]
@@ -351,6 +371,13 @@ namespace Calnevan.UmbrellaRevolution.Tests
             Click(POPUP + "/ShareMessageDialog(Clone)/CloseButton");
             Assert.Null(Dialog("ShareMessageDialog"));
             Assert.False(Find(POPUP + "/ModalBackground").activeSelf);
+
+            // A request that comes before the layer's first frame opens over the background too.
+            NewProcess();
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/PopupUIRoot")).name = "Popup UI Root";
+            EventHub.DispatchEvent(null, "SHOW_HELP_MESSAGE", EventArgs.Empty);
+            Assert.NotNull(Dialog("HelpMessageDialog"));
+            Assert.True(Find(POPUP + "/ModalBackground").activeSelf);
         }
     }
 }

@@ -205,6 +205,9 @@ namespace Calnevan.UmbrellaRevolution.Tests
             Assert.Contains("cancelled id=1", resumed);
             Assert.InRange(credited, 100 * rate, 102 * rate);
             Assert.Equal(0, GameDataManager.MonsterID);
+            // The gap is credited once: a second resume finds it settled.
+            Host.Pause(false);
+            Assert.InRange(GameDataManager.PersonCount - count - credited, 0, rate);
             Host.Run(2);
             Assert.InRange(GameDataManager.PersonCount - count - credited, 1.9 * rate, 2.1 * rate);
         }

@@ -469,9 +469,8 @@ namespace Calnevan.UmbrellaRevolution.Engine
         {
             UpgradeDefinition definition = null;
 
-            // The cast assumes the id belongs to a weapon upgrade. A factory upgrade id makes it
-            // throw InvalidCastException, while GetUpgradeWeaponSlots returns 0 in that case.
-            return (s_UpgradeDefinitionTable.TryGetValue(definitionID, out definition))? ((WeaponUpgradeDefinition)definition).NumberOfSlots : 0;
+            // Only a weapon upgrade has slots; any other id gives 0, as GetUpgradeWeaponSlots does.
+            return (s_UpgradeDefinitionTable.TryGetValue(definitionID, out definition) && definition.UpgradeType == UpgradeItemType.WEAPON)? ((WeaponUpgradeDefinition)definition).NumberOfSlots : 0;
         }
 
         public static int GetWeaponUpgradeID(int numberOfSlots)

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using Calnevan.Events;
 using Calnevan.UmbrellaRevolution.Data;
 using Calnevan.UmbrellaRevolution.Events;
@@ -751,8 +752,8 @@ namespace Calnevan.UmbrellaRevolution.Engine
     /// </summary>
     public static void DecrementPersonCount(double delta)
     {
-      // No floor is applied, so callers can push the count negative. Monster damage never checks
-      // the balance.
+      // No floor is applied, so callers can push the count negative. Monster damage caps its loss
+      // at the balance.
       s_PersonCount -= delta;
     }
     #endregion
@@ -988,9 +989,8 @@ namespace Calnevan.UmbrellaRevolution.Engine
         IDictionary dict = (IDictionary)MiniJSON.Json.Deserialize(str);
         foreach (DictionaryEntry each in dict)
         {
-          // Values are stored as strings, so this parse uses the current culture, as ToString did
-          // when saving.
-          s_StatisticsTable[each.Key.ToString()] = double.Parse(each.Value.ToString());
+          // Values are stored as strings in the invariant culture, as SaveStatistics writes them.
+          s_StatisticsTable[each.Key.ToString()] = double.Parse(each.Value.ToString(), CultureInfo.InvariantCulture);
         }
       }
     }
@@ -1001,7 +1001,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
 
       foreach (var each in s_StatisticsTable)
       {
-        dict[each.Key] = each.Value.ToString();
+        dict[each.Key] = each.Value.ToString(CultureInfo.InvariantCulture);
       }
 
       string str = MiniJSON.Json.Serialize(dict);
@@ -1138,7 +1138,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
     private static void SavePersonCount()
     {
       // A non-empty value here also marks the tutorial as finished in IsTutorialFinished.
-      UnityEngine.PlayerPrefs.SetString("saved_person_count", PersonCount.ToString());
+      UnityEngine.PlayerPrefs.SetString("saved_person_count", PersonCount.ToString(CultureInfo.InvariantCulture));
     }
 
     private static void LoadPersonCount()
@@ -1149,7 +1149,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
       if (str != string.Empty)
       {
         // Unparsable text leaves the count at 0.
-        double.TryParse(str, out count);
+        double.TryParse(str, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out count);
       }
 
       s_PersonCount = count;
@@ -1173,9 +1173,10 @@ namespace Calnevan.UmbrellaRevolution.Engine
       // division single precision before it widens to double.
       double loss = s_PersonCount * (DefinitionManager.GetMonsterDamageRatio(s_MonsterID) / 100.0f);
       // At least one person is lost per hit, so a small crowd still shrinks. For example 10 people
-      // at ratio 5 would lose 0.5, which is raised to 1. Nothing here keeps the count from falling
-      // below zero.
+      // at ratio 5 would lose 0.5, which is raised to 1. No more than the crowd is lost, so the
+      // count stops at zero.
       loss = (loss < 1 ? 1 : loss);
+      loss = (loss > s_PersonCount ? s_PersonCount : loss);
 
       DecrementPersonCount(loss);
 

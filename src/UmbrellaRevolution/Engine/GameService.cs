@@ -92,7 +92,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                             foreach (int factoryID in availableFactoryList)
                             {
                                 GameDataManager.UnhideFactory(factoryID);
-                                EventHub.DispatchEvent(this, "FACTORY_UNHIDDEN", new FactoryUnlockedEventArgs(factoryID));
+                                EventHub.DispatchEvent(this, "FACTORY_UNHIDDEN", new FactoryUnhiddenEventArgs(factoryID));
                             }
 
                             // The stage number doubles as the message index, the same way the
@@ -284,6 +284,8 @@ namespace Calnevan.UmbrellaRevolution.Engine
             }
             else if (timeDifference > 0)
             {
+                // The gap is credited once: the stored time moves up to now.
+                GameDataManager.GameTime = currentSystemTime;
                 double offlineGain = CorrectTimeDifference(timeDifference);
                 ApplyMonsterAppearedData(offlineGain, timeDifference);
             }

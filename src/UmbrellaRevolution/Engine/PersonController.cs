@@ -129,10 +129,10 @@ namespace Calnevan.UmbrellaRevolution.Engine
                     break;
             }
 
-            // Keeps the sum under the 280 top limit.
-            if (newY + gameObject.transform.localPosition.y > 280)
+            // Keeps the start under the 280 top limit.
+            if (newY > 280)
             {
-                newY = 280 - gameObject.transform.localPosition.y;
+                newY = 280;
             }
 
             gameObject.transform.localPosition = new Vector3(newX, newY, newY);
@@ -223,10 +223,10 @@ namespace Calnevan.UmbrellaRevolution.Engine
                 Vector3 desiredPosition = temp + gameObject.transform.localPosition;
                 Vector3 originToDesiredPosition = desiredPosition.normalized;
 
-                // Range(100, max) where max can be below 100 when the direction is negative, so
-                // the step may still come out positive.
-                newX = UnityEngine.Random.Range(100, RELATIVE_DESTINATION_MAX * originToDesiredPosition.x * 3f);
-                newY = UnityEngine.Random.Range(100, RELATIVE_DESTINATION_MAX * originToDesiredPosition.y * 3f);
+                // The step's size is drawn from the direction's size, and it takes the
+                // direction's sign, so it always heads toward the exit.
+                newX = Mathf.Sign(originToDesiredPosition.x) * UnityEngine.Random.Range(100, RELATIVE_DESTINATION_MAX * Mathf.Abs(originToDesiredPosition.x) * 3f);
+                newY = Mathf.Sign(originToDesiredPosition.y) * UnityEngine.Random.Range(100, RELATIVE_DESTINATION_MAX * Mathf.Abs(originToDesiredPosition.y) * 3f);
 
                 if (newY + gameObject.transform.localPosition.y > 280)
                 {
@@ -265,6 +265,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
             else
             {
                 m_SpriteRenderer.color = Color.white;
+                m_DurationAlpha = 0;
             }
 
             m_Destination = new Vector3(gameObject.transform.localPosition.x + newX, gameObject.transform.localPosition.y + newY, gameObject.transform.localPosition.z + newY);

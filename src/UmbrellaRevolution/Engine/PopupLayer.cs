@@ -24,16 +24,16 @@ namespace Calnevan.UmbrellaRevolution.Engine
         #region Unity Methods
         /// <summary>
         /// Registers in Awake rather than Start, so events raised before this object's first frame
-        /// reach it; the modal background is only looked up in Start, though.
+        /// reach it; the modal background is looked up first, so those events can show it.
         /// </summary>
         private void Awake()
         {
+            m_ModalBackgroundGameObject = GetChildGameObject("ModalBackground");
             RegisterEvent();
         }
 
         private void Start()
         {
-            m_ModalBackgroundGameObject = GetChildGameObject("ModalBackground");
         }
 
         private void Update()

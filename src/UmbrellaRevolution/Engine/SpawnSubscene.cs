@@ -252,7 +252,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                 {
                     if (touch.phase == TouchPhase.Began)
                     {
-                        Ray ray = m_InputCamera.ScreenPointToRay((Vector3)Input.mousePosition);
+                        Ray ray = m_InputCamera.ScreenPointToRay((Vector3)touch.position);
                         RaycastHit hit;
                         if (Physics.Raycast(ray, out hit))
                         {

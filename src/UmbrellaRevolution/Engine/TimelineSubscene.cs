@@ -32,9 +32,10 @@ namespace Calnevan.UmbrellaRevolution.Engine
             {
                 ReadOnlyCollection<StoryDefinition> StoryCollection = DefinitionManager.GetStories(stageID);
                 string stageDesc = DefinitionManager.GetStageDescription(stageID);
-                // The title is the stage number followed by the first line of the description. The
-                // description must contain a newline, or Substring throws.
-                string title = stageID + " " + stageDesc.Substring(0, stageDesc.IndexOf("\n"));
+                // The title is the stage number followed by the first line of the description, or
+                // the whole description when it has no newline.
+                int titleLength = stageDesc.IndexOf("\n");
+                string title = stageID + " " + stageDesc.Substring(0, titleLength < 0 ? stageDesc.Length : titleLength);
                 string content = string.Empty;
                 // The body is the full description followed by each story's date and text,
                 // separated by blank lines.

@@ -102,10 +102,10 @@ namespace Calnevan.UmbrellaRevolution.UI {
 
 		public void HandleEvent(System.Object sender, string key, System.EventArgs args) {
 			switch (key) {
-			// FACTORY_UNHIDDEN falls through into the unlocked case and uses the same cast.
+			// FACTORY_UNHIDDEN falls through into the unlocked case, reading its own args type.
 			case EventKeys.FACTORY_UNHIDDEN:
 			case EventKeys.FACTORY_UNLOCKED: {
-				int factoryDefinitionID = ((FactoryUnlockedEventArgs)args).FactoryDefinitionID;
+				int factoryDefinitionID = (key == EventKeys.FACTORY_UNHIDDEN) ? ((FactoryUnhiddenEventArgs)args).FactoryDefinitionID : ((FactoryUnlockedEventArgs)args).FactoryDefinitionID;
 				if (factoryDefinitionID == m_FactoryDefinitionID) {
 					m_IsPlayerDataUpdated = true;
 				}

@@ -18,6 +18,7 @@ namespace Calnevan.UmbrellaRevolution.UI
 		
 		void OnDestroy ()
 		{
+			FacebookManager.sessionOpenedEvent -= OnSessionOpened;
 		}
 		
 		void DispatchCloseEvent ()
@@ -37,13 +38,18 @@ namespace Calnevan.UmbrellaRevolution.UI
 			if (FacebookCombo.isSessionValid ()) {
 				Share ();
 			} else {
-				// A new handler is added on each click and is never removed, so repeated clicks
-				// before login can share more than once.
-				FacebookManager.sessionOpenedEvent += () => {
-					Share ();
-				};
+				// One handler at most, removed when it runs or the dialog goes, so a login shares
+				// once and only for this dialog.
+				FacebookManager.sessionOpenedEvent -= OnSessionOpened;
+				FacebookManager.sessionOpenedEvent += OnSessionOpened;
 				FacebookCombo.login ();
 			}
+		}
+		
+		void OnSessionOpened ()
+		{
+			FacebookManager.sessionOpenedEvent -= OnSessionOpened;
+			Share ();
 		}
 		
 		void Share ()
