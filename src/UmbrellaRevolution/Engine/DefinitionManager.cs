@@ -91,13 +91,13 @@ namespace Calnevan.UmbrellaRevolution.Engine
                         }
                         else if (child.Name == "upgradeList")
                         {
-                            foreach (XmlNode factory in child.ChildNodes)
+                            foreach (XmlNode upgrade in child.ChildNodes)
                             {
-                                int id = int.Parse(factory.Attributes["id"].Value);
+                                int id = int.Parse(upgrade.Attributes["id"].Value);
                                 // The type attribute is an integer cast to UpgradeItemType.
                                 // Entries that are neither WEAPON nor FACTORY are silently
                                 // skipped.
-                                UpgradeItemType type = (UpgradeItemType)(int.Parse(factory.Attributes["type"].Value));
+                                UpgradeItemType type = (UpgradeItemType)(int.Parse(upgrade.Attributes["type"].Value));
                                 
                                 if (type == UpgradeItemType.WEAPON)
                                 {
@@ -109,7 +109,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                                     int numberOfSlots = 0;
                                     int levelRequirement = 0;
                                     
-                                    foreach (XmlNode attribute in factory.ChildNodes)
+                                    foreach (XmlNode attribute in upgrade.ChildNodes)
                                     {
                                         switch (attribute.Name)
                                         {
@@ -145,7 +145,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                                     int levelRequirement = 0;
                                     float autoFactoryIncreaseMultiplier = 0.0f;
                                     
-                                    foreach (XmlNode attribute in factory.ChildNodes)
+                                    foreach (XmlNode attribute in upgrade.ChildNodes)
                                     {
                                         switch (attribute.Name)
                                         {
@@ -346,16 +346,16 @@ namespace Calnevan.UmbrellaRevolution.Engine
                     {
                         if (child.Name == "storyList")
                         {
-                            foreach (XmlNode factory in child.ChildNodes)
+                            foreach (XmlNode story in child.ChildNodes)
                             {
-                                int storyID = int.Parse(factory.Attributes["id"].Value);
+                                int storyID = int.Parse(story.Attributes["id"].Value);
                                 // Every story needs both id and stage attributes. A story whose
                                 // stage id is not defined is dropped by AddStory.
-                                int stage = int.Parse(factory.Attributes["stage"].Value);
+                                int stage = int.Parse(story.Attributes["stage"].Value);
                                 string storyText = string.Empty;
                                 string storyDate = string.Empty;
                                 
-                                foreach (XmlNode attribute in factory.ChildNodes)
+                                foreach (XmlNode attribute in story.ChildNodes)
                                 {
                                     switch (attribute.Name)
                                     {
@@ -534,7 +534,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
             }
             else if (itemType == UpgradeItemType.WEAPON)
             {
-                List<int> weaponUpdateIDList = new List<int>();
+                List<int> weaponUpgradeIDList = new List<int>();
                 
                 foreach (UpgradeDefinition definition in s_UpgradeDefinitionTable.Values)
                 {
@@ -542,11 +542,11 @@ namespace Calnevan.UmbrellaRevolution.Engine
                     // upgrade. The result is an empty list rather than null when none match.
                     if (definition.PrerequisiteUpgradeID == upgradeDefinitionID)
                     {
-                        weaponUpdateIDList.Add(definition.DefinitionID);
+                        weaponUpgradeIDList.Add(definition.DefinitionID);
                     }
                 }
                 
-                result = weaponUpdateIDList.AsReadOnly();
+                result = weaponUpgradeIDList.AsReadOnly();
             }
             
             return result;

@@ -434,7 +434,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
     }
     #endregion
 
-    #region Factoy
+    #region Factory
 
     /// <summary>
     /// Unlocks factory.

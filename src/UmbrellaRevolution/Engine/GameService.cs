@@ -306,7 +306,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         /// </summary>
         private void ApplyMonsterAppearedData(double offlineGain, int timeDifference)
         {
-            int numberOfTime = timeDifference;
+            int remainingTime = timeDifference;
 
             double damage = 0;
 
@@ -314,11 +314,11 @@ namespace Calnevan.UmbrellaRevolution.Engine
             {
                 // For example, 3000 s away with weapons for both gives two spawns killed, and 600
                 // s are left over.
-                while (numberOfTime > 20 * 60)
+                while (remainingTime > 20 * 60)
                 {
-                    numberOfTime -= 20 * 60;
+                    remainingTime -= 20 * 60;
 
-                    if (numberOfTime >= 0)
+                    if (remainingTime >= 0)
                     {
                         GameDataManager.MonsterID = GameDataManager.GetMonsterID(GameDataManager.CurrentStage);
 
@@ -336,11 +336,11 @@ namespace Calnevan.UmbrellaRevolution.Engine
 
             if (GameDataManager.MonsterID != 0)
             {
-                if (numberOfTime > 0)
+                if (remainingTime > 0)
                 {
                     // Damage is ratio% per second of PersonCount. For example, ratio 1, 600 s and
                     // 1000 people gives 6000.
-                    damage = DefinitionManager.GetMonsterDamageRatio(GameDataManager.MonsterID) / 100f * numberOfTime * GameDataManager.PersonCount;
+                    damage = DefinitionManager.GetMonsterDamageRatio(GameDataManager.MonsterID) / 100f * remainingTime * GameDataManager.PersonCount;
 
                     // Capped: anything above 20% of the offline gain is replaced by a random
                     // 20–40% of that gain.

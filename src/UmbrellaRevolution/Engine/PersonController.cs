@@ -191,36 +191,36 @@ namespace Calnevan.UmbrellaRevolution.Engine
             }
             else
             {
-                Vector3 temp = Vector3.zero;
+                Vector3 exitOffset = Vector3.zero;
 
-                float desitinationX = 0;
+                float destinationX = 0;
                 float destinationY = 0;
 
                 switch (m_LeavingDestination)
                 {
                     case LeavingDestination.LEFT:
-                        desitinationX = -750;
+                        destinationX = -750;
                         destinationY = UnityEngine.Random.Range(-230f, 280f);
 
-                        temp = new Vector3(desitinationX, destinationY, destinationY);
+                        exitOffset = new Vector3(destinationX, destinationY, destinationY);
                         break;
                     case LeavingDestination.RIGHT:
-                        desitinationX = 750;
+                        destinationX = 750;
                         destinationY = UnityEngine.Random.Range(-230f, 280f);
 
-                        temp = new Vector3(desitinationX, destinationY, destinationY);
+                        exitOffset = new Vector3(destinationX, destinationY, destinationY);
                         break;
                     case LeavingDestination.DOWN:
                     default:
-                        desitinationX = UnityEngine.Random.Range(-600f, 600f);
+                        destinationX = UnityEngine.Random.Range(-600f, 600f);
                         destinationY = -380f;
 
-                        temp = new Vector3(desitinationX, destinationY, destinationY);
+                        exitOffset = new Vector3(destinationX, destinationY, destinationY);
                         break;
 
                 }
 
-                Vector3 desiredPosition = temp + gameObject.transform.localPosition;
+                Vector3 desiredPosition = exitOffset + gameObject.transform.localPosition;
                 Vector3 originToDesiredPosition = desiredPosition.normalized;
 
                 // The step's size is drawn from the direction's size, and it takes the

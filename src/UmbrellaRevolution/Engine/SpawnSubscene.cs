@@ -343,16 +343,16 @@ namespace Calnevan.UmbrellaRevolution.Engine
 
         void GenerateIncrementAnimationLabel(double addPersonAmount)
         {
-            GameObject animationLable = NGUITools.AddChild(gameObject, m_IncrementAnimationLabel);
-            UILabel label = animationLable.GetComponent<UILabel>();
+            GameObject animationLabel = NGUITools.AddChild(gameObject, m_IncrementAnimationLabel);
+            UILabel label = animationLabel.GetComponent<UILabel>();
             label.text = "+" + addPersonAmount.ToString("#,##0");
             // The label rises for 0.8 s, and its fade starts at 0.4 s and lasts 0.4 s, so both end
             // together.
-            TweenPosition tweenPos = TweenPosition.Begin(animationLable, 0.8f, TWEEN_POSITION_TO);
+            TweenPosition tweenPos = TweenPosition.Begin(animationLabel, 0.8f, TWEEN_POSITION_TO);
             tweenPos.SetOnFinished(m_LabelAnimationFinishedHandler);
-            TweenAlpha tweenAlpha = TweenAlpha.Begin(animationLable, 0.4f, 0);
+            TweenAlpha tweenAlpha = TweenAlpha.Begin(animationLabel, 0.4f, 0);
             tweenAlpha.delay = 0.4f;
-            m_LiveAnimationCountLabelList.Add(animationLable);
+            m_LiveAnimationCountLabelList.Add(animationLabel);
         }
 
         /// <summary>

@@ -132,10 +132,10 @@ namespace Calnevan.UmbrellaRevolution.Engine
             m_CurrentDialogID = 0;
 
             // invoke next substage
-            int nextStateID = m_CurrentSubStageID + 1;
+            int nextSubStageID = m_CurrentSubStageID + 1;
             // Moving past the last substage raises GoNextStage, which throws if no parent has
             // subscribed.
-            GoToSubstage(nextStateID);
+            GoToSubstage(nextSubStageID);
         }
     }
 }

@@ -153,9 +153,9 @@ namespace Calnevan.UmbrellaRevolution.Engine {
         private void RefreshWeaponCountLabel() {
             // The label is found by path on every call. Renaming any node along
             // Content/ScrollView/Panel/NumberOfSongsLabel breaks this lookup.
-            GameObject panelGameObject = GetChildGameObject("Content").transform.Find("ScrollView").Find("Panel").Find("NumberOfSongsLabel").gameObject;
+            GameObject labelGameObject = GetChildGameObject("Content").transform.Find("ScrollView").Find("Panel").Find("NumberOfSongsLabel").gameObject;
             // Shows the count as "owned / slots", for example 3 and 5 give "3 / 5".
-            panelGameObject.GetComponent<UILabel>().text = GameDataManager.NumberOfWeapons + " / " + GameDataManager.NumberOfWeaponSlots;
+            labelGameObject.GetComponent<UILabel>().text = GameDataManager.NumberOfWeapons + " / " + GameDataManager.NumberOfWeaponSlots;
         }
         
         /// <summary>

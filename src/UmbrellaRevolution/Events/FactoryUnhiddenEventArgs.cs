@@ -9,8 +9,8 @@ namespace Calnevan.UmbrellaRevolution.Events {
 		
 		private int m_FactoryDefinitionID;
 		
-		public FactoryUnhiddenEventArgs(int factorDefinitionID) {
-			m_FactoryDefinitionID = factorDefinitionID;
+		public FactoryUnhiddenEventArgs(int factoryDefinitionID) {
+			m_FactoryDefinitionID = factoryDefinitionID;
 		}
 		
 		public int FactoryDefinitionID { get { return m_FactoryDefinitionID; } }

@@ -10,8 +10,8 @@ namespace Calnevan.UmbrellaRevolution.Events {
 		
 		private int m_FactoryDefinitionID;
 		
-		public FactoryUnlockedEventArgs(int factorDefinitionID) {
-			m_FactoryDefinitionID = factorDefinitionID;
+		public FactoryUnlockedEventArgs(int factoryDefinitionID) {
+			m_FactoryDefinitionID = factoryDefinitionID;
 		}
 		
 		public int FactoryDefinitionID { get { return m_FactoryDefinitionID; } }

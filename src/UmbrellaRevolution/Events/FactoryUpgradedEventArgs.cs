@@ -9,8 +9,8 @@ namespace Calnevan.UmbrellaRevolution.Events {
 
         private int m_FactoryDefinitionID;
 
-        public FactoryUpgradedEventArgs(int factorDefinitionID) {
-            m_FactoryDefinitionID = factorDefinitionID;
+        public FactoryUpgradedEventArgs(int factoryDefinitionID) {
+            m_FactoryDefinitionID = factoryDefinitionID;
         }
 
         public int FactoryDefinitionID { get { return m_FactoryDefinitionID; } }

@@ -26,13 +26,13 @@ namespace Calnevan.UmbrellaRevolution.UI
 			float BackgroundStepHeight = 300.0f;
 			float BackgroundMaxHeight = 1200.0f;
 			UITable Table = transform.FindChild ("Panel").FindChild ("Scroll").FindChild ("Table").gameObject.GetComponent<UITable> ();
-			GameObject InstallPanel = Resources.Load ("Prefab/MessageListInfoBox") as GameObject;
+			GameObject InfoBoxPrefab = Resources.Load ("Prefab/MessageListInfoBox") as GameObject;
 			// Adds one info box per entry, with the key as subtitle and the value as body. Entries
 			// are not sorted, so their order follows the dictionary's enumeration.
 			foreach (KeyValuePair<string, string> msg in messageDictionary) {
-				GameObject newInstallPanel = NGUITools.AddChild (Table.gameObject, InstallPanel);
-				MessageListInfoBox installInfoPanel = newInstallPanel.GetComponent<MessageListInfoBox> ();
-				installInfoPanel.SetMessage (msg.Key, msg.Value);
+				GameObject newInfoBox = NGUITools.AddChild (Table.gameObject, InfoBoxPrefab);
+				MessageListInfoBox infoBox = newInfoBox.GetComponent<MessageListInfoBox> ();
+				infoBox.SetMessage (msg.Key, msg.Value);
 			}
 
 			// With four or more messages the table is pinned to the top so the list scrolls from
