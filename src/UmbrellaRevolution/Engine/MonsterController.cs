@@ -17,8 +17,8 @@ namespace Calnevan.UmbrellaRevolution.Engine
         public void InitAnimation()
         {
             // For a monster GetSize is 300, so x lies in -450..450 and y in -230..-20.
-            float newX = UnityEngine.Random.Range(-600f + GetSize() * 0.5f, 600f - GetSize() * 0.5f);
-            float newY = UnityEngine.Random.Range(-1f * 230f, 280f - GetSize());
+            float newX = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_LEFT + GetSize() * 0.5f, Constants.SPAWN_SUBSCENE_SCREEN_BOUND_RIGHT - GetSize() * 0.5f);
+            float newY = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_DOWN, Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP - GetSize());
 
             // z follows y so lower sprites draw in front.
             gameObject.transform.localPosition = new Vector3(newX, newY, newY);
@@ -29,8 +29,8 @@ namespace Calnevan.UmbrellaRevolution.Engine
 
         public override void GenerateNewAnimation(float alphaFrom = -1, float alphaTo = -1, float alphaDuration = -1)
         {
-            float newX = UnityEngine.Random.Range(-600f + GetSize() * 0.5f, 600f - GetSize() * 0.5f);
-            float newY = UnityEngine.Random.Range(-1f * 230f, 280f - GetSize());
+            float newX = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_LEFT + GetSize() * 0.5f, Constants.SPAWN_SUBSCENE_SCREEN_BOUND_RIGHT - GetSize() * 0.5f);
+            float newY = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_DOWN, Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP - GetSize());
 
             Vector3 diff = new Vector3(newX, newY) - gameObject.transform.localPosition;
 

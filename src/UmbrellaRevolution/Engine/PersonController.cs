@@ -98,8 +98,8 @@ namespace Calnevan.UmbrellaRevolution.Engine
 
         public void InitRandomPosition()
         {
-            float newX = UnityEngine.Random.Range(-600f, 600f);
-            float newY = UnityEngine.Random.Range(-230f, 280f);
+            float newX = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_LEFT, Constants.SPAWN_SUBSCENE_SCREEN_BOUND_RIGHT);
+            float newY = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_DOWN, Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP);
 
             gameObject.transform.localPosition = new Vector3(newX, newY, newY);
             GenerateNewAnimation(-1, -1, -1);
@@ -116,23 +116,23 @@ namespace Calnevan.UmbrellaRevolution.Engine
             switch (side)
             {
                 case 0:
-                    newX = UnityEngine.Random.Range(-600f + GetSize(), 600f - GetSize());
-                    newY = -1f * (230 + GetSize());
+                    newX = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_LEFT + GetSize(), Constants.SPAWN_SUBSCENE_SCREEN_BOUND_RIGHT - GetSize());
+                    newY = Constants.SPAWN_SUBSCENE_SCREEN_BOUND_DOWN - GetSize();
                     break;
                 case 1:
-                    newX = -1f * (600 + GetSize() * 0.5f);
-                    newY = UnityEngine.Random.Range(-1f * 230f + GetSize(), 280f - GetSize());
+                    newX = Constants.SPAWN_SUBSCENE_SCREEN_BOUND_LEFT - GetSize() * 0.5f;
+                    newY = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_DOWN + GetSize(), Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP - GetSize());
                     break;
                 case 2:
-                    newX = 600 + GetSize() * 0.5f;
-                    newY = UnityEngine.Random.Range(-1f * 230f + GetSize(), 280f - GetSize());
+                    newX = Constants.SPAWN_SUBSCENE_SCREEN_BOUND_RIGHT + GetSize() * 0.5f;
+                    newY = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_DOWN + GetSize(), Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP - GetSize());
                     break;
             }
 
             // Keeps the start under the 280 top limit.
-            if (newY > 280)
+            if (newY > Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP)
             {
-                newY = 280;
+                newY = Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP;
             }
 
             gameObject.transform.localPosition = new Vector3(newX, newY, newY);
@@ -159,13 +159,13 @@ namespace Calnevan.UmbrellaRevolution.Engine
             switch (m_PersonType)
             {
                 case PersonType.PERSON:
-                    result = 100f;
+                    result = Constants.PERSON_SIZE;
                     break;
                 case PersonType.MONSTER:
-                    result = 300f;
+                    result = Constants.MONSTER_SIZE;
                     break;
                 case PersonType.SPECIAL_GUEST:
-                    result = 200;
+                    result = Constants.SPECIAL_GUEST_SIZE;
                     break;
             }
 
@@ -184,9 +184,9 @@ namespace Calnevan.UmbrellaRevolution.Engine
                 newX = UnityEngine.Random.Range(RELATIVE_DESTINATION_MIN, RELATIVE_DESTINATION_MAX);
                 newY = UnityEngine.Random.Range(RELATIVE_DESTINATION_MIN, RELATIVE_DESTINATION_MAX);
 
-                if (newY + gameObject.transform.localPosition.y > 280)
+                if (newY + gameObject.transform.localPosition.y > Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP)
                 {
-                    newY = 280 - gameObject.transform.localPosition.y;
+                    newY = Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP - gameObject.transform.localPosition.y;
                 }
             }
             else
@@ -200,19 +200,19 @@ namespace Calnevan.UmbrellaRevolution.Engine
                 {
                     case LeavingDestination.LEFT:
                         destinationX = -750;
-                        destinationY = UnityEngine.Random.Range(-230f, 280f);
+                        destinationY = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_DOWN, Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP);
 
                         exitOffset = new Vector3(destinationX, destinationY, destinationY);
                         break;
                     case LeavingDestination.RIGHT:
                         destinationX = 750;
-                        destinationY = UnityEngine.Random.Range(-230f, 280f);
+                        destinationY = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_DOWN, Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP);
 
                         exitOffset = new Vector3(destinationX, destinationY, destinationY);
                         break;
                     case LeavingDestination.DOWN:
                     default:
-                        destinationX = UnityEngine.Random.Range(-600f, 600f);
+                        destinationX = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_LEFT, Constants.SPAWN_SUBSCENE_SCREEN_BOUND_RIGHT);
                         destinationY = -380f;
 
                         exitOffset = new Vector3(destinationX, destinationY, destinationY);
@@ -228,9 +228,9 @@ namespace Calnevan.UmbrellaRevolution.Engine
                 newX = Mathf.Sign(originToDesiredPosition.x) * UnityEngine.Random.Range(100, RELATIVE_DESTINATION_MAX * Mathf.Abs(originToDesiredPosition.x) * 3f);
                 newY = Mathf.Sign(originToDesiredPosition.y) * UnityEngine.Random.Range(100, RELATIVE_DESTINATION_MAX * Mathf.Abs(originToDesiredPosition.y) * 3f);
 
-                if (newY + gameObject.transform.localPosition.y > 280)
+                if (newY + gameObject.transform.localPosition.y > Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP)
                 {
-                    newY = 280 - gameObject.transform.localPosition.y;
+                    newY = Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP - gameObject.transform.localPosition.y;
                 }
             }
             
@@ -316,16 +316,16 @@ namespace Calnevan.UmbrellaRevolution.Engine
             switch (side)
             {
                 case 0:
-                    newX = UnityEngine.Random.Range(-600f - GetSize(), 600f + GetSize());
-                    newY = -1f * (230 + GetSize() * 2);
+                    newX = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_LEFT - GetSize(), Constants.SPAWN_SUBSCENE_SCREEN_BOUND_RIGHT + GetSize());
+                    newY = Constants.SPAWN_SUBSCENE_SCREEN_BOUND_DOWN - GetSize() * 2;
                     break;
                 case 1:
-                    newX = -1f * (600 + GetSize());
-                    newY = UnityEngine.Random.Range(-1f * 230f - GetSize(), 0);
+                    newX = Constants.SPAWN_SUBSCENE_SCREEN_BOUND_LEFT - GetSize();
+                    newY = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_DOWN - GetSize(), 0);
                     break;
                 case 2:
-                    newX = 600 + GetSize();
-                    newY = UnityEngine.Random.Range(-1f * 230f - GetSize(), 0);
+                    newX = Constants.SPAWN_SUBSCENE_SCREEN_BOUND_RIGHT + GetSize();
+                    newY = UnityEngine.Random.Range(Constants.SPAWN_SUBSCENE_SCREEN_BOUND_DOWN - GetSize(), 0);
                     break;
             }
 

@@ -178,7 +178,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                     {
                         removePersonStack.Push(person);
                     }
-                    else if (obj.transform.localPosition.y > 280)
+                    else if (obj.transform.localPosition.y > Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP)
                     {
                         person.GenerateLeavingAnimation();
                     }

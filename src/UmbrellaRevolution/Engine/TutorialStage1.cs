@@ -95,7 +95,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                         // if it goes out of bound, reset and push the person to the inactive stack
                         removeFromActiveStack.Push(person);
                     }
-                    else if (curPerson.transform.localPosition.y > 280f)
+                    else if (curPerson.transform.localPosition.y > Constants.SPAWN_SUBSCENE_SCREEN_BOUND_UP)
                     {
                         // if it is up to the mid sky, let it go
                         // only init leaving direction is acceptable
@@ -308,9 +308,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         public void RewardPerson()
         {
             this.RaiseModifyPersonCount(REWARD_AMOUNT);
-            // The shown number is written separately from REWARD_AMOUNT and must be changed with
-            // it.
-            this.GenerateIncrementAnimationLabel(200);
+            this.GenerateIncrementAnimationLabel(REWARD_AMOUNT);
         }
     }
 }
