@@ -14,7 +14,7 @@ namespace Calnevan.UmbrellaRevolution.Data
         private int m_DefinitionID;
 
         //Saved variables
-        private int m_Level = 1;
+        private int m_Level = Constants.DEFAULT_LEVEL;
         /// <summary>
         /// Starts at the default value of FactoryState.
         /// </summary>
@@ -24,8 +24,7 @@ namespace Calnevan.UmbrellaRevolution.Data
         private List<int> m_InstalledUpgradeList = new List<int>();
 
         /// <summary>
-        /// Only the definition ID is taken here. Level starts at 1, the same value as
-        /// Constants.DEFAULT_LEVEL, but the two are not linked.
+        /// Only the definition ID is taken here. Level starts at Constants.DEFAULT_LEVEL.
         /// </summary>
         public Factory(int definitionID)
         {

@@ -604,7 +604,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
             // The cost grows by about 16.7% per level and is rounded up. For example, a base cost
             // of 100 at level 2 gives ceil(100 * 1.1666666^2), which is 137. At level 0 the result
             // is the base cost, rounded up. An unknown id always gives 0.
-            return Math.Ceiling(result * 1.0 * Math.Pow(1.1666666269302368, level));
+            return Math.Ceiling(result * Math.Pow(Constants.FACTORY_UPGRADE_COST_INCREASE, level));
         }
         
         public static float GetFactoryBaseProductionRate(int definitionID)

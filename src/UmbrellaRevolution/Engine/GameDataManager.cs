@@ -483,7 +483,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
       if (s_FactoryTable.TryGetValue(definitionID, out factory) && factory.State == FactoryState.LOCKED)
       {
         factory.State = FactoryState.OPERATIONAL;
-        factory.Level = 1;
+        factory.Level = Constants.DEFAULT_LEVEL;
 
         // Recalculate production rate.
         RecalculateFactoryProductionRate();
@@ -770,7 +770,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         {
           // The bonus doubles the returned value only. The stored rate is untouched, so turning
           // the bonus off needs no recalculation.
-          return s_AutoFactoryProductionRate * 2; // Bonus time x2 person count.
+          return s_AutoFactoryProductionRate * Constants.BONUS_MULTIPLIER; // Bonus time x2 person count.
         }
         return s_AutoFactoryProductionRate;
       }
@@ -1122,7 +1122,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
     private static void LoadStage()
     {
       // A fresh game starts at stage 1.
-      s_CurrentStageID = UnityEngine.PlayerPrefs.GetInt("stage_id", 1);
+      s_CurrentStageID = UnityEngine.PlayerPrefs.GetInt("stage_id", Constants.STARTING_STAGE_ID);
     }
 
     private static void SaveNumberOfWeapons()
@@ -1268,10 +1268,10 @@ namespace Calnevan.UmbrellaRevolution.Engine
 
     // Weapon
     private static int s_NumberOfWeapons = 0;
-    private static int s_NumberOfWeaponSlots = 0;
+    private static int s_NumberOfWeaponSlots = Constants.DEFAULT_NUMBER_OF_WEAPON_SLOTS;
 
     // Stage
-    private static int s_CurrentStageID = 1;
+    private static int s_CurrentStageID = Constants.STARTING_STAGE_ID;
 
     // Factory
     private static float s_AutoFactoryIncreaseMultiplier = 0;

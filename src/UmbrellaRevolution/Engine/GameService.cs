@@ -42,7 +42,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
 
             if (Configuration.IsFirstTime)
             {
-                EventHub.DispatchEvent(this, "SHOW_MESSAGE", new ShowMessageEventArgs(1));
+                EventHub.DispatchEvent(this, "SHOW_MESSAGE", new ShowMessageEventArgs(Constants.STARTING_STAGE_ID));
             }
             else
             {
@@ -155,7 +155,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         {
             while (m_UpdateCoroutine)
             {
-                yield return new WaitForSeconds(30.0f);
+                yield return new WaitForSeconds(Constants.SAVE_GAME_INTERVAL);
                 GameDataManager.GameTime = GetSystemTime();
                 GameDataManager.SaveGame();
             }
@@ -174,7 +174,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                     if (GameDataManager.MonsterAppearingTime > 0)
                     {
                         // The timer is in seconds and matches the 5-second wait below.
-                        GameDataManager.MonsterAppearingTime -= 5;
+                        GameDataManager.MonsterAppearingTime -= Constants.DAMAGE_INTERVAL;
                     }
 
                     if (GameDataManager.MonsterAppearingTime <= 0)
@@ -194,7 +194,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                     GameDataManager.ApplyMonsterDamage();
                 }
 
-                yield return new WaitForSeconds(5f);
+                yield return new WaitForSeconds(Constants.DAMAGE_INTERVAL);
             }
         }
 
@@ -218,7 +218,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                         GenerateSpecialGuestAppearTime();
 
                         // Special guest will remain in the game for 4 minutes
-                        GameDataManager.SpecialGuestDisappearingTime = 4 * 60;
+                        GameDataManager.SpecialGuestDisappearingTime = Constants.SPECIAL_GUEST_DISAPPEAR_TIME;
                     }
                 }
                 else
@@ -245,7 +245,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         /// </summary>
         private void GenerateMonsterAppearTime()
         {
-            float newMonsterAppearTime = UnityEngine.Random.Range(5f * 60f, 15f * 60f);
+            float newMonsterAppearTime = UnityEngine.Random.Range(Constants.MONSTER_APPEAR_TIME_MIN, Constants.MONSTER_APPEAR_TIME_MAX);
             GameDataManager.MonsterAppearingTime = newMonsterAppearTime;
         }
 
@@ -254,7 +254,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         /// </summary>
         private void GenerateSpecialGuestAppearTime()
         {
-            float newSpecialGuestAppearTime = UnityEngine.Random.Range(3f * 60f, 8f * 60f);
+            float newSpecialGuestAppearTime = UnityEngine.Random.Range(Constants.SPECIAL_GUEST_APPEAR_TIME_MIN, Constants.SPECIAL_GUEST_APPEAR_TIME_MAX);
             GameDataManager.SpecialGuestAppearingTime = newSpecialGuestAppearTime;
         }
 

@@ -190,7 +190,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
 			{
 				// A 0.01 s wait is shorter than a frame at normal frame rates, so in practice the
 				// label is rewritten about once per frame.
-				yield return new WaitForSeconds(0.01f);
+				yield return new WaitForSeconds(Constants.UPDATE_UI_INTERVAL);
 				// The "#,##0" format adds group separators and drops decimals, for example
 				// 1234567.8 shows as 1,234,568.
 				m_PersonCountLabel.text = GameDataManager.PersonCount.ToString("#,##0");
