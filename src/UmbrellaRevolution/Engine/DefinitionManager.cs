@@ -105,7 +105,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                                     // A missing cost defaults to double.MaxValue, which leaves the
                                     // upgrade effectively unaffordable rather than free.
                                     double cost = double.MaxValue;
-                                    int prerequisiteID = 0;
+                                    int prerequisiteID = Constants.INVALID_ID;
                                     int numberOfSlots = 0;
                                     int levelRequirement = 0;
                                     
@@ -137,8 +137,8 @@ namespace Calnevan.UmbrellaRevolution.Engine
                                 {
                                     string name = string.Empty;
                                     double cost = double.MaxValue;
-                                    int prerequisiteID = 0;
-                                    int targetFactoryID = 0;
+                                    int prerequisiteID = Constants.INVALID_ID;
+                                    int targetFactoryID = Constants.INVALID_ID;
                                     // The multiplier defaults to 1.0 so that a missing value
                                     // leaves production unchanged.
                                     double rateMultiplier = 1.0;
@@ -385,7 +385,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                 {
                     // A target of 0 means the upgrade has no factory, and such upgrades stay out
                     // of every factory's upgrade list.
-                    if (((FactoryUpgradeItemDefinition)definition).TargetFactoryDefinitionID != 0)
+                    if (((FactoryUpgradeItemDefinition)definition).TargetFactoryDefinitionID != Constants.INVALID_ID)
                     {
                         // Upgrade ids are added in dictionary enumeration order.
                         s_FactoryDefinitionTable[((FactoryUpgradeItemDefinition)definition).TargetFactoryDefinitionID].AddUpgradeItemID(definition.DefinitionID);
@@ -475,7 +475,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
 
         public static int GetWeaponUpgradeID(int numberOfSlots)
         {
-            int id = 0;
+            int id = Constants.INVALID_ID;
             
             foreach (KeyValuePair<int, UpgradeDefinition> entry in s_UpgradeDefinitionTable)
             {
@@ -510,7 +510,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
 
             // Id 0 is the "no factory" value used by upgrades, so it returns null without a
             // lookup.
-            if (factoryDefinitionID != 0)
+            if (factoryDefinitionID != Constants.INVALID_ID)
             {
                 FactoryDefinition definition = null;
                 result = (s_FactoryDefinitionTable.TryGetValue(factoryDefinitionID, out definition))? definition.UpgradeItemIDList : null;
@@ -527,7 +527,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
             if (itemType == UpgradeItemType.FACTORY)
             {
                 int factoryDefinitionID = GetUpgradeTargetFactoryID(upgradeDefinitionID);
-                if (factoryDefinitionID != 0)
+                if (factoryDefinitionID != Constants.INVALID_ID)
                 {
                     result = GetFactoryUpgradeItemIDList(factoryDefinitionID);
                 }
@@ -690,7 +690,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         public static int GetUpgradeTargetFactoryID(int definitionID)
         {
             UpgradeDefinition definition = GetUpgradeDefinition(definitionID);
-            int result = 0;
+            int result = Constants.INVALID_ID;
             
             if (definition != null && definition.UpgradeType == UpgradeItemType.FACTORY)
             {
@@ -716,7 +716,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         public static int GetUpgradePrerequisiteID(int definitionID)
         {
             UpgradeDefinition definition = GetUpgradeDefinition(definitionID);
-            int result = (definition != null) ? definition.PrerequisiteUpgradeID : 0;
+            int result = (definition != null) ? definition.PrerequisiteUpgradeID : Constants.INVALID_ID;
             return result;
         }
         

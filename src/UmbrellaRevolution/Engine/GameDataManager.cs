@@ -242,7 +242,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
       // No weapon can be refill.
       int upgradeID = CurrentActiveWeaponUpgradeID;
       // Zero means no weapon upgrade maps to the current slot count.
-      if (upgradeID == 0)
+      if (upgradeID == Constants.INVALID_ID)
       {
         return success;
       }
@@ -590,7 +590,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
       {
         int factoryID = DefinitionManager.GetUpgradeTargetFactoryID(upgradeDefinitionID);
         // An upgrade with no target factory, which shows up as id 0, is never purchasable.
-        if (factoryID == 0 || IsFactoryLocked(factoryID))
+        if (factoryID == Constants.INVALID_ID || IsFactoryLocked(factoryID))
         {
           purchasable = false;
         }
@@ -601,7 +601,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         // Prerequisite checking.
         int prerequisiteID = DefinitionManager.GetUpgradePrerequisiteID(upgradeDefinitionID);
         // Zero means the upgrade has no prerequisite.
-        if (prerequisiteID != 0)
+        if (prerequisiteID != Constants.INVALID_ID)
         {
           if (!IsUpgradePurchased(prerequisiteID))
           {
@@ -681,7 +681,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
     /// </summary>
     public static int GetManualFactoryHighestUpgradeID(int factoryDefinitionID)
     {
-      int id = 0;
+      int id = Constants.INVALID_ID;
 
       if (s_FactoryTable.ContainsKey(factoryDefinitionID) && DefinitionManager.IsFactoryProductionAuto(factoryDefinitionID) == false)
       {
@@ -1163,7 +1163,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
     /// </summary>
     public static void ApplyMonsterDamage()
     {
-      if (s_MonsterID == 0)
+      if (s_MonsterID == Constants.INVALID_ID)
       {
         return;
       }
@@ -1245,7 +1245,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
     public static void KillMonsterByHand()
     {
       // Zero marks that no monster is present, and ApplyMonsterDamage then does nothing.
-      s_MonsterID = 0;
+      s_MonsterID = Constants.INVALID_ID;
       IncrementStatistics("monster_killed_by_hand", 1);
     }
 
@@ -1254,7 +1254,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
     /// </summary>
     public static void KillMonsterByItem()
     {
-      s_MonsterID = 0;
+      s_MonsterID = Constants.INVALID_ID;
       IncrementStatistics("monster_killed_by_item", 1);
     }
     #endregion
@@ -1275,9 +1275,9 @@ namespace Calnevan.UmbrellaRevolution.Engine
 
     // Factory
     private static float s_AutoFactoryIncreaseMultiplier = 0;
-    private static int s_MonsterID = 0;
+    private static int s_MonsterID = Constants.INVALID_ID;
     private static float s_MonsterAppearingTime = -1;
-    private static int s_SpecialGuestID = 0;
+    private static int s_SpecialGuestID = Constants.INVALID_ID;
     private static float s_SpecialGuestAppearingTime = -1;
     private static float s_SpecialGuestDisappearingTime = -1;
 

@@ -169,7 +169,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         {
             while (m_UpdateCoroutine)
             {
-                if (GameDataManager.MonsterID == 0)
+                if (GameDataManager.MonsterID == Constants.INVALID_ID)
                 {
                     if (GameDataManager.MonsterAppearingTime > 0)
                     {
@@ -202,7 +202,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         {
             while (m_UpdateCoroutine)
             {
-                if (GameDataManager.SpecialGuestID == 0)
+                if (GameDataManager.SpecialGuestID == Constants.INVALID_ID)
                 {
                     if (GameDataManager.SpecialGuestAppearingTime > 0)
                     {
@@ -230,9 +230,9 @@ namespace Calnevan.UmbrellaRevolution.Engine
 
                     if(GameDataManager.SpecialGuestDisappearingTime <= 0)
                     {
-                        GameDataManager.SpecialGuestID = 0;
+                        GameDataManager.SpecialGuestID = Constants.INVALID_ID;
                         EventHub.DispatchEvent(null, "SPECIAL_GUEST_DISAPPEARED", EventArgs.Empty);
-                        GameDataManager.SpecialGuestID = 0;
+                        GameDataManager.SpecialGuestID = Constants.INVALID_ID;
                     }
                 }
 
@@ -310,7 +310,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
 
             double damage = 0;
 
-            if (GameDataManager.MonsterID == 0)
+            if (GameDataManager.MonsterID == Constants.INVALID_ID)
             {
                 // For example, 3000 s away with weapons for both gives two spawns killed, and 600
                 // s are left over.
@@ -334,7 +334,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                 }
             }
 
-            if (GameDataManager.MonsterID != 0)
+            if (GameDataManager.MonsterID != Constants.INVALID_ID)
             {
                 if (remainingTime > 0)
                 {
@@ -410,12 +410,12 @@ namespace Calnevan.UmbrellaRevolution.Engine
 
                 ScheduleLocalNotification();
 
-                if (GameDataManager.MonsterID != 0)
+                if (GameDataManager.MonsterID != Constants.INVALID_ID)
                 {
                     EventHub.DispatchEvent(null, "KILL_MONSTER_WHEN_OFFLINE", EventArgs.Empty);
                 }
 
-                if (GameDataManager.SpecialGuestID != 0)
+                if (GameDataManager.SpecialGuestID != Constants.INVALID_ID)
                 {
                     EventHub.DispatchEvent(null, "KILL_SPECIAL_GUEST_WHEN_OFFLINE", EventArgs.Empty);
                 }

@@ -80,10 +80,10 @@ namespace Calnevan.UmbrellaRevolution.Engine
             m_IncrementAnimationLabel = Resources.Load<GameObject>("Prefab/IncrementAnimationCountLabel");
             m_SpawnButtonSpriteRenderer = transform.FindChild("SpawnButton").gameObject.GetComponent<SpriteRenderer>();
             m_LabelAnimationFinishedHandler = new EventDelegate(LabelAnimationCompleted);
-            // 11 is the factory ID that also selects button sprites in the ITEM_UPGRADED_PURCHASED
-            // handler. An ID of 0 means no upgrade, and the prefab's default sprite is kept.
-            int upgradeItemID = GameDataManager.GetManualFactoryHighestUpgradeID(11);
-            if (upgradeItemID != 0)
+            // The manual factory's upgrades also select button sprites in the ITEM_UPGRADED_PURCHASED
+            // handler. No upgrade leaves the prefab's default sprite.
+            int upgradeItemID = GameDataManager.GetManualFactoryHighestUpgradeID(Constants.STARTING_MANUAL_FACTORY_DEFINITION_ID);
+            if (upgradeItemID != Constants.INVALID_ID)
             {
                 m_SpawnButtonSpriteRenderer.sprite = Resources.Load<Sprite>("Material/SpawnButtonSprite/" + upgradeItemID);
             }
@@ -399,7 +399,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         {
             UpdateOnScreenPersonAmount();
             StartCoroutine(AutoSpawnPerson());
-            if (GameDataManager.MonsterID != 0 && m_Monster == null)
+            if (GameDataManager.MonsterID != Constants.INVALID_ID && m_Monster == null)
             {
                 EventHub.DispatchEvent(null, "MONSTER_APPEARED", EventArgs.Empty);
             }
@@ -528,9 +528,9 @@ namespace Calnevan.UmbrellaRevolution.Engine
                     int upgradeItemID = itemargs.UpgradeDefinitionID;
                     int factoryID = DefinitionManager.GetUpgradeTargetFactoryID(upgradeItemID);
                     Sprite sprite = null;
-                    // Only upgrades for factory 11 change the spawn button, and a missing sprite
-                    // keeps the current one.
-                    if (factoryID == 11)
+                    // Only upgrades for the manual factory change the spawn button, and a missing
+                    // sprite keeps the current one.
+                    if (factoryID == Constants.STARTING_MANUAL_FACTORY_DEFINITION_ID)
                     {
                         sprite = Resources.Load<Sprite>("Material/SpawnButtonSprite/" + upgradeItemID);
                     }
@@ -548,7 +548,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                         m_MonsterAlive = false;
                         Destroy(m_Monster.gameObject);
                         m_Monster = null;
-                        GameDataManager.MonsterID = 0;
+                        GameDataManager.MonsterID = Constants.INVALID_ID;
                     }
                     break;
                 case "SPECIAL_GUEST_APPEARED":
@@ -587,7 +587,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                         m_SpecialGuestAlive = false;
                         Destroy(m_SpecialGuest.gameObject);
                         m_SpecialGuest = null;
-                        GameDataManager.SpecialGuestID = 0;
+                        GameDataManager.SpecialGuestID = Constants.INVALID_ID;
                     }
                     break;
             }

@@ -3,6 +3,7 @@ using Calnevan.Ui;
 using Calnevan.Events;
 using System;
 using Calnevan.UmbrellaRevolution.Engine;
+using Calnevan.UmbrellaRevolution.Data;
 
 namespace Calnevan.UmbrellaRevolution.UI
 {
@@ -56,7 +57,7 @@ namespace Calnevan.UmbrellaRevolution.UI
 		{
 			// An ID of 0 counts as no active weapon, and RechargeWeapon is skipped. The argument 1
 			// is passed through unchanged to RechargeWeapon.
-			if (m_WeaponUpgradeDefinitionID != 0 && GameDataManager.RechargeWeapon (1)) {
+			if (m_WeaponUpgradeDefinitionID != Constants.INVALID_ID && GameDataManager.RechargeWeapon (1)) {
 				Refresh ();
 				NGUITools.PlaySound (m_SuccessPurchaseSound);
 			} else {
