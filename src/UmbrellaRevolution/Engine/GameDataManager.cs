@@ -425,7 +425,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
       get
       {
         // This holds an int of Unix seconds, read back with 0 when nothing is saved.
-        return (int)UnityEngine.PlayerPrefs.GetInt("saved_time", 0);
+        return UnityEngine.PlayerPrefs.GetInt("saved_time", 0);
       }
       set
       {
@@ -1024,8 +1024,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
       string str = UnityEngine.PlayerPrefs.GetString("saved_upgrade_purchases", string.Empty);
       if (str != string.Empty)
       {
-        object listRaw = MiniJSON.Json.Deserialize(str);
-        List<object> upgradeList = (List<object>)listRaw;
+        List<object> upgradeList = (List<object>)MiniJSON.Json.Deserialize(str);
         for (int i = 0; i < upgradeList.Count; i++)
         {
           int upgradeID = int.Parse(upgradeList[i].ToString());

@@ -72,7 +72,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                 TutorialStage stage = template.GetComponent<TutorialStage>();
                 if (stage != null && stage.StageID == stageID)
                 {
-                    GameObject go = (GameObject)Instantiate(template);
+                    GameObject go = Instantiate(template);
                     go.name = template.name;
                     m_TutorialStage = go.GetComponent<TutorialStage>();
                     m_TutorialStage.GoNextStage += OnTutorialGoNextStage;
@@ -179,7 +179,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         private static GameObject CreateRoot(string layout)
         {
             GameObject template = Resources.Load<GameObject>("Prefab/" + layout);
-            GameObject go = (GameObject)Instantiate(template);
+            GameObject go = Instantiate(template);
             go.name = template.name;
             return go;
         }

@@ -245,8 +245,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         /// </summary>
         private void GenerateMonsterAppearTime()
         {
-            float newMonsterAppearTime = UnityEngine.Random.Range(Constants.MONSTER_APPEAR_TIME_MIN, Constants.MONSTER_APPEAR_TIME_MAX);
-            GameDataManager.MonsterAppearingTime = newMonsterAppearTime;
+            GameDataManager.MonsterAppearingTime = UnityEngine.Random.Range(Constants.MONSTER_APPEAR_TIME_MIN, Constants.MONSTER_APPEAR_TIME_MAX);
         }
 
         /// <summary>
@@ -254,8 +253,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         /// </summary>
         private void GenerateSpecialGuestAppearTime()
         {
-            float newSpecialGuestAppearTime = UnityEngine.Random.Range(Constants.SPECIAL_GUEST_APPEAR_TIME_MIN, Constants.SPECIAL_GUEST_APPEAR_TIME_MAX);
-            GameDataManager.SpecialGuestAppearingTime = newSpecialGuestAppearTime;
+            GameDataManager.SpecialGuestAppearingTime = UnityEngine.Random.Range(Constants.SPECIAL_GUEST_APPEAR_TIME_MIN, Constants.SPECIAL_GUEST_APPEAR_TIME_MAX);
         }
 
         /// <summary>
@@ -322,9 +320,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                     {
                         GameDataManager.MonsterID = GameDataManager.GetMonsterID(GameDataManager.CurrentStage);
 
-                        bool useWeapon = GameDataManager.UseWeapon();
-
-                        if (!useWeapon)
+                        if (!GameDataManager.UseWeapon())
                         {
                             break;
                         }
@@ -363,8 +359,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
         private int GetSystemTime()
         {
             System.DateTime epochStart = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);
-            int cur_time = (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
-            return cur_time;
+            return (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
         }
 
         private void ScheduleLocalNotification()

@@ -290,8 +290,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
             else
             {
                 // The integer Range excludes the max, so the delay is 0–3 whole seconds.
-                int tempDelay = UnityEngine.Random.Range(0, DELAY_MAX);
-                m_Delay = tempDelay;
+                m_Delay = UnityEngine.Random.Range(0, DELAY_MAX);
             }
 
             // The Animator stays off during the delay. UpdateAnimation turns it on once movement

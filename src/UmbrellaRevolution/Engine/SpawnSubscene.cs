@@ -252,7 +252,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                 {
                     if (touch.phase == TouchPhase.Began)
                     {
-                        Ray ray = m_InputCamera.ScreenPointToRay((Vector3)touch.position);
+                        Ray ray = m_InputCamera.ScreenPointToRay(touch.position);
                         RaycastHit hit;
                         if (Physics.Raycast(ray, out hit))
                         {
@@ -524,8 +524,7 @@ namespace Calnevan.UmbrellaRevolution.Engine
                     m_MonsterDamageLabelTweenPos.PlayForward();
                     break;
                 case "ITEM_UPGRADED_PURCHASED":
-                    ItemUpgradePurchasedEventArgs itemargs = (ItemUpgradePurchasedEventArgs)args;
-                    int upgradeItemID = itemargs.UpgradeDefinitionID;
+                    int upgradeItemID = ((ItemUpgradePurchasedEventArgs)args).UpgradeDefinitionID;
                     int factoryID = DefinitionManager.GetUpgradeTargetFactoryID(upgradeItemID);
                     Sprite sprite = null;
                     // Only upgrades for the manual factory change the spawn button, and a missing

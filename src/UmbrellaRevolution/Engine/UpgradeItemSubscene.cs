@@ -35,8 +35,7 @@ namespace Calnevan.UmbrellaRevolution.Engine {
             // loop.
             for (int i = 0, count = idlist.Count; i < count; ++ i) {
                 int itemDefinitionID = idlist[i];
-                GameObject shopButtonGameObject = null;
-                shopButtonGameObject = NGUITools.AddChild(gridGameObject, shopButtonPrefab);
+                GameObject shopButtonGameObject = NGUITools.AddChild(gridGameObject, shopButtonPrefab);
 
 				ShopButton shopButton = shopButtonGameObject.GetComponent<ShopButton>();
 				shopButton.UpgradeDefinitionID = itemDefinitionID;

@@ -256,7 +256,7 @@ namespace Calnevan.UmbrellaRevolution.UI {
 						if (gridGameObject.transform.childCount < m_NumberOfPiecesPerRow) {
 							// Each lower row shrinks by 10%: row 0 is 1.0, row 1 is 0.9, row 2 is
 							// 0.81.
-							float scale = (float)Math.Pow(0.9f, (float)row);
+							float scale = (float)Math.Pow(0.9f, row);
 							
 							GameObject newLevelPiece = NGUITools.AddChild(gridGameObject, m_LevelPiecePrefab);
 							newLevelPiece.transform.localScale = new Vector3(scale, scale);

@@ -45,7 +45,7 @@ namespace Calnevan.UmbrellaRevolution.UI
 			
 			// The height is 600 plus 300 for each message after the first, capped at 1200. For
 			// example, 2 messages give 900, 3 or more give 1200, and 0 or 1 give 600.
-			float h = (float)messageDictionary.Count - 1f;
+			float h = messageDictionary.Count - 1f;
 			h = h > 0 ? h * BackgroundStepHeight : 0f;
 			float height = BackgroundBaseHeight + h;
 			height = height > BackgroundMaxHeight ? BackgroundMaxHeight : height;
